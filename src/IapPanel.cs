@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// Shop panel. One of two layouts is shown: WebGL builds use the "Kong" content and other platforms

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// One AudioSource plays every clip with PlayOneShot, so overlapping sounds do not cut each other

@@ -157,11 +157,11 @@ public class TowerInfoMenu : MonoBehaviour
 
             // The lines follow a fixed order: damage, DPS, crit %, attack speed, range, kills. The
             // labels laid out beside this text must keep that same order.
-            statsText.text = UIManager.Instance.convertNumberFormat(thisTower.getDmg(isButton: true).ToString("0"))
-                + "\n" + UIManager.Instance.convertNumberFormat(thisTower.getDps(isButton: true).ToString("0")) 
-                + "\n" + thisTower.getCritChance(isButton: true).ToString("n0") + "%" 
-                + "\n" + thisTower.getAttSpeed(isButton: true).ToString("f2") 
-                + "\n" + thisTower.getRange(isButton: true).ToString("f2") 
+            statsText.text = UIManager.Instance.convertNumberFormat(thisTower.getDmg(true).ToString("0"))
+                + "\n" + UIManager.Instance.convertNumberFormat(thisTower.getDps(true, false, false).ToString("0")) 
+                + "\n" + thisTower.getCritChance(true).ToString("n0") + "%" 
+                + "\n" + thisTower.getAttSpeed(true).ToString("f2") 
+                + "\n" + thisTower.getRange(true).ToString("f2") 
                 + "\n" + thisTower.statKills.ToString("n0");
 
             spellIcon.sprite = thisTower.subClass.activeSprite;
@@ -169,9 +169,9 @@ public class TowerInfoMenu : MonoBehaviour
             
             // A cooldown of 999 or more is treated as a passive skill that is always on, so it
             // shows no seconds.
-            if (thisTower.getSpellCooldownTime(isButton: true) < 999)
+            if (thisTower.getSpellCooldownTime(true) < 999)
             {
-                spellCooldown.text = "(" + thisTower.getSpellCooldownTime(isButton: true) + " sec cooldown)";
+                spellCooldown.text = "(" + thisTower.getSpellCooldownTime(true) + " sec cooldown)";
             }
             else
             {

@@ -1,0 +1,83 @@
+// Stand-in for the Unity engine: uGUI (UnityEngine.UI), CanvasRenderer and UnityEvent; the components hold state, nothing is drawn.
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine
+{
+    public class CanvasRenderer : Component
+    {
+        float alpha = 1f;
+        public void SetAlpha(float alpha) => this.alpha = alpha;
+        public float GetAlpha() => alpha;
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        List<UnityAction> listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) => listeners.Add(call);
+        public void RemoveListener(UnityAction call) => listeners.Remove(call);
+        public void RemoveAllListeners() => listeners.Clear();
+        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+
+        internal UnityEvent Copy()
+        {
+            var e = (UnityEvent)MemberwiseClone();
+            e.listeners = new List<UnityAction>(listeners);
+            return e;
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : MonoBehaviour
+    {
+        public Color color { get; set; } = Color.white;
+        public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? (CanvasRenderer)gameObject.AddComponent(typeof(CanvasRenderer));
+        // Sets the alpha at once (no tween).
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => canvasRenderer.SetAlpha(alpha);
+    }
+
+    public class Text : Graphic
+    {
+        string value = "";
+        public string text { get => value; set => this.value = value ?? ""; }
+    }
+
+    public class Image : Graphic
+    {
+        float fill = 1f;
+        public Sprite sprite { get; set; }
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable { get; set; } = true;
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+    }
+
+    public class Slider : Selectable
+    {
+        float min, max = 1f, current;
+        public float minValue { get => min; set { min = value; this.value = current; } }
+        public float maxValue { get => max; set { max = value; this.value = current; } }
+        public float value { get => current; set => current = Mathf.Clamp(value, min, max); }
+    }
+
+    public class InputField : Selectable
+    {
+        string value = "";
+        public string text { get => value; set => this.value = value ?? ""; }
+    }
+}
