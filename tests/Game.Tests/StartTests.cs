@@ -33,10 +33,7 @@ public class StartTests
     [Fact]
     public void IntroPlaysItsTimelineAndLoadsGameSceneAt47Seconds()
     {
-        Player.Reset();
-        System.Environment.SetEnvironmentVariable("GAME_SAVE_DIR", TestGame.NewSaveDir());
-        Scenes.Register();
-        Player.Start("IntroScene");
+        TestGame.StartIntro(TestGame.NewSaveDir());
         IntroSceneManager intro = Object.FindObjectOfType<IntroSceneManager>();
         Player.Run(46f);
         Assert.Equal("IntroScene", Player.ActiveScene);
@@ -54,10 +51,7 @@ public class StartTests
     [Fact]
     public void SkipLoadsGameSceneAtOnceAndMuteTogglesTheMusic()
     {
-        Player.Reset();
-        System.Environment.SetEnvironmentVariable("GAME_SAVE_DIR", TestGame.NewSaveDir());
-        Scenes.Register();
-        Player.Start("IntroScene");
+        TestGame.StartIntro(TestGame.NewSaveDir());
         IntroSceneManager intro = Object.FindObjectOfType<IntroSceneManager>();
 
         TestGame.Run("click IntroSceneManager.clickedSoundButton");

@@ -25,13 +25,21 @@ public static class TestGame
     /// </summary>
     public static void Start(string saveDir)
     {
+        StartIntro(saveDir);
+        Run("click IntroSceneManager.clickedSkipButton");
+        Player.Run(0.5f);
+        Assert.True(SceneLoadManager.Instance.gameIsLoaded);
+    }
+
+    /// <summary>
+    /// Starts the player at IntroScene with the save in saveDir.
+    /// </summary>
+    public static void StartIntro(string saveDir)
+    {
         Environment.SetEnvironmentVariable("GAME_SAVE_DIR", saveDir);
         Player.Reset();
         Scenes.Register();
         Player.Start("IntroScene");
-        Run("click IntroSceneManager.clickedSkipButton");
-        Player.Run(0.5f);
-        Assert.True(SceneLoadManager.Instance.gameIsLoaded);
     }
 
     public static string StartNew()
