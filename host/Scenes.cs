@@ -460,9 +460,15 @@ public static class Scenes
         ResearchPanel research = Panel<ResearchPanel>("Research Panel", canvas);
 
         ArtifactsPanel artifacts = Panel<ArtifactsPanel>("Artifacts Panel", canvas);
+        List<ArtifactCell> artifactCells = new List<ArtifactCell>();
         for (int i = 1; i <= 10; i++)
         {
-            Obj("Artifact Cell " + i, artifacts.transform, true).AddComponent<ArtifactCell>().artNum = i;
+            // A row's level, cost and upgrade button sit in the panel shown once the artifact is owned.
+            ArtifactCell cell = Obj("Artifact Cell " + i, artifacts.transform, true).AddComponent<ArtifactCell>();
+            cell.artNum = i;
+            cell.unlockedPanel = Obj("Unlocked", cell.transform, false);
+            cell.lockedPanel = Obj("Locked", cell.transform, true);
+            artifactCells.Add(cell);
         }
         ArtifactsLoadingNewPanel newArtifact = Panel<ArtifactsLoadingNewPanel>("Artifacts Loading New Panel", canvas);
         newArtifact.useListSprites = Sprites("Artifact Reveal", 10);
@@ -521,7 +527,7 @@ public static class Scenes
         for (int i = 1; i <= 10; i++)
         {
             int n = i;
-            Wire(artifacts, "button" + n, () => artifacts.clickedUpgradeButton(n));
+            Wire(artifacts, "button" + n, () => artifacts.clickedUpgradeButton(n), artifactCells[n - 1].unlockedPanel.transform);
         }
         for (int i = 1; i <= 6; i++)
         {
