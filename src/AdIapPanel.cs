@@ -10,6 +10,11 @@ public class AdIapPanel : MonoBehaviour
     public int resGold2, resGems2, resOrbs2;
     public Text resGoldText, resGemsText, resOrbsText;
 
+    void OnEnable()
+    {
+        updatePanel();
+    }
+
     public void updatePanel()
     {
         iapPanel.updatePanel();

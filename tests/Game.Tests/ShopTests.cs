@@ -190,11 +190,16 @@ public class ShopTests
             SkillTreePanel skillTree = UnityEngine.Object.FindObjectOfType<SkillTreePanel>(true);
             TournamentPanel tourn = UnityEngine.Object.FindObjectOfType<TournamentPanel>(true);
 
-            // Pack 3 bought from the ad offer (the shop closed) grants pack 2's amounts; with the
-            // permanent 2x speed owned they double, and the offer's texts follow.
+            // The ad offer shows pack 2's amounts when it opens; bought from it (the shop closed),
+            // pack 3 grants them. With the permanent 2x speed owned they double.
+            TestGame.Run("open AdIapPanel");
+            Assert.Equal("+50,000", adPanel.resGoldText.text);
+            Assert.Equal("+500", adPanel.resGemsText.text);
+            Assert.Equal("+500", adPanel.resOrbsText.text);
+            TestGame.Run("close AdIapPanel");
             gm.iap2xGameSpeed = true;
+            TestGame.Run("open AdIapPanel");
             int gold = gm.resGold, scrolls = gm.resBps, gems = gm.resGems, orbs = gm.resOrbs;
-            adPanel.updatePanel();
             BuyPaid(IapManagerKong.Instance.buyRes3);
             Assert.Equal(gold + 100000, gm.resGold);
             Assert.Equal(scrolls + 1000, gm.resBps);
