@@ -101,6 +101,11 @@ public static class Commands
                 Console.WriteLine("ignored: " + t.text + " is " + (button.gameObject.activeInHierarchy ? "disabled" : "hidden"));
                 return;
             }
+            if (Scenes.Covers.TryGetValue(button, out List<GameObject> covers) && covers.Exists(c => c.activeInHierarchy))
+            {
+                Console.WriteLine("ignored: " + t.text + " is covered");
+                return;
+            }
             Call(() => button.onClick.Invoke());
             return;
         }

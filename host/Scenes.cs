@@ -42,8 +42,13 @@ public static class Scenes
     // Range heroes whose spell is Projectile's bounce (Tower.dealDmg).
     static readonly int[] bounceHeroes = { 222, 242, 252, 271, 281 };
 
+    // The objects that a panel shows over a button; while one is shown it takes the button's
+    // clicks, as in the engine (Commands.Click).
+    public static readonly Dictionary<Button, List<GameObject>> Covers = new Dictionary<Button, List<GameObject>>();
+
     static void BuildGame()
     {
+        Covers.Clear();
         // Roots
         Camera mainCamera = Obj("Main Camera", null, true).AddComponent<Camera>();
         mainCamera.transform.position = new Vector3(0f, 20f, 3f);
@@ -528,6 +533,7 @@ public static class Scenes
         {
             int n = i;
             Wire(artifacts, "button" + n, () => artifacts.clickedUpgradeButton(n), artifactCells[n - 1].unlockedPanel.transform);
+            Cover(artifacts, "button" + n, "cover" + n);
         }
         for (int i = 1; i <= 6; i++)
         {
@@ -541,7 +547,9 @@ public static class Scenes
             Wire(research, "skillEquipButton" + n, () => research.clickedEquipButton(n));
         }
         Wire(epicBoss, "summonButton", epicBoss.clickedSummonButton);
+        Cover(epicBoss, "summonButton", "notAtReqWaveButton", "notConnectedButton");
         Wire(iapPanel, "gameSpeedTempButton", iapPanel.buyTempSpeed);
+        Cover(iapPanel, "gameSpeedTempButton", "gameSpeedTempTimerKong", "gameSpeedTempCoverKong", "gameSpeedLock");
         for (int i = 1; i <= 4; i++)
         {
             int n = i;
@@ -695,6 +703,20 @@ public static class Scenes
             f.SetValue(owner, button);
         }
         button.onClick.AddListener(handler);
+    }
+
+    // Hidden objects beside a wired button, in the panel's GameObject fields, that lie over it.
+    static void Cover(Component owner, string button, params string[] fields)
+    {
+        Button covered = (Button)owner.GetType().GetField(button).GetValue(owner);
+        List<GameObject> covers = new List<GameObject>();
+        foreach (string field in fields)
+        {
+            GameObject cover = Obj(field, covered.transform.parent, false);
+            owner.GetType().GetField(field).SetValue(owner, cover);
+            covers.Add(cover);
+        }
+        Covers[covered] = covers;
     }
 
     static List<Sprite> Sprites(string name, int count)

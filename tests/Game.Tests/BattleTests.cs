@@ -205,6 +205,9 @@ public class BattleTests
     {
         TestGame.StartPlaying();
         GameManager gm = GameManager.Instance;
+        // Below wave 25 a placeholder lies over the summon button.
+        TestGame.Run("open EpicBossPanel", "click EpicBossPanel.summonButton", "close EpicBossPanel");
+        Assert.DoesNotContain(Enemies(), e => e.isEpicBoss);
         gm.statHighestWave = 25;
         gm.baseHpAtHighestWave = 1000;
         gm.epicBossHp = gm.calcEpicBossMaxHp();

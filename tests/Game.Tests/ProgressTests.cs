@@ -220,12 +220,13 @@ public class ProgressTests
     }
 
     [Fact]
-    public void ALockedArtifactCannotBeUpgraded()
+    public void ALockedArtifactOrOneAtItsCapCannotBeUpgraded()
     {
         TestGame.StartPlaying();
         GameManager.Instance.resBps = 100;
-        TestGame.Run("open ArtifactsPanel", "click ArtifactsPanel.button1");
-        Assert.Equal(0, GameManager.Instance.artLvl1);
+        GameManager.Instance.artLvl5 = 20;
+        TestGame.Run("open ArtifactsPanel", "click ArtifactsPanel.button1", "click ArtifactsPanel.button5");
+        Assert.Equal((0, 20), (GameManager.Instance.artLvl1, GameManager.Instance.artLvl5));
         Assert.Equal(100, GameManager.Instance.resBps);
     }
 

@@ -32,11 +32,17 @@ public class ShopTests
     }
 
     [Fact]
-    public void TempSpeedIsRefusedWhileShortAndOtherwiseDoublesTheSpeedForFourHours()
+    public void TempSpeedIsRefusedBelowWave25OrWhileShortAndOtherwiseDoublesTheSpeedForFourHours()
     {
         TestGame.StartPlaying();
         GameManager gm = GameManager.Instance;
         IapPanel panel = null;
+
+        // Below wave 25 the lock lies over the button.
+        gm.resBps = gm.resGems = 1000;
+        TestGame.Run("open IapPanel", "click IapPanel.gameSpeedTempButton");
+        Assert.Equal((1000, 0), (gm.resGems, gm.iap2xSpeedTemp));
+        gm.statHighestWave = 25;
 
         // Scrolls short, then gems short: the button is disabled and a click changes nothing.
         foreach (var (scrolls, gems) in new[] { (149, 1000), (1000, 149) })
@@ -68,6 +74,9 @@ public class ShopTests
         Assert.True(gm.iap2xSpeedTemp > 14400 - 2);
         Assert.True(panel.gameSpeedTempTimerKong.activeSelf);
         Assert.Equal("Active\n4h 0m", panel.gameSpeedTempTimeText.text);
+        // The running timer covers the button: no second charge.
+        TestGame.Run("click IapPanel.gameSpeedTempButton");
+        Assert.Equal(250, gm.resGems);
 
         // The boost counts down with play time, one second a second.
         int left = gm.iap2xSpeedTemp;
