@@ -392,18 +392,6 @@ public static class Commands
         {
             return int.Parse(arg, CultureInfo.InvariantCulture);
         }
-        if (type == typeof(float))
-        {
-            return float.Parse(arg, CultureInfo.InvariantCulture);
-        }
-        if (type == typeof(double))
-        {
-            return double.Parse(arg, CultureInfo.InvariantCulture);
-        }
-        if (type == typeof(bool))
-        {
-            return bool.Parse(arg);
-        }
         throw new CommandError("cannot pass '" + arg + "' as " + type.Name);
     }
 

@@ -65,8 +65,7 @@ public static class Scenes
         music.audioSource = music.gameObject.AddComponent<AudioSource>();
         SoundManager sound = Manager<SoundManager>("SoundManager");
         sound.audioSource = sound.gameObject.AddComponent<AudioSource>();
-        CollectionsManager collections = Manager<CollectionsManager>("CollectionsManager");
-        collections.listCardBorders = Sprites("Card Border", 5);
+        Manager<CollectionsManager>("CollectionsManager");
         Manager<SceneLoadManager>("SceneLoadManager");
         TowerManager tm = Manager<TowerManager>("TowerManager");
         EnemyManager em = Manager<EnemyManager>("EnemyManager");
@@ -425,13 +424,15 @@ public static class Scenes
             cell.thisTower = tm.listTowers[i];
         }
 
+        // Both summon panels show the same sprites, one list a rarity.
         TowerLoadingNewPanel loadingNew = Panel<TowerLoadingNewPanel>("Tower Loading New Panel", canvas);
-        loadingNew.listSprites1 = Sprites("Summon Common", 10);
-        loadingNew.listSprites2 = Sprites("Summon Uncommon", 10);
-        loadingNew.listSprites3 = Sprites("Summon Rare", 10);
-        loadingNew.listSprites4 = Sprites("Summon Ultra-Rare", 10);
-        loadingNew.listSprites5 = Sprites("Summon Legendary", 10);
-        loadingNew.listSprites6 = Sprites("Summon Mythic", 10);
+        string[] rarities = { "Common", "Uncommon", "Rare", "Ultra-Rare", "Legendary", "Mythic" };
+        for (int r = 1; r <= 6; r++)
+        {
+            List<Sprite> sprites = Sprites("Summon " + rarities[r - 1], 10);
+            typeof(NewTowersPanel).GetField("listSprites" + r).SetValue(newTowers, sprites);
+            typeof(TowerLoadingNewPanel).GetField("listSprites" + r).SetValue(loadingNew, sprites);
+        }
 
         tm.buildTowerMenu = buildMenu;
         tm.infoTowerMenu = info.gameObject;
@@ -496,18 +497,6 @@ public static class Scenes
         adIapPanel.iapPanel = iapPanel;
         TournamentPanel tournament = Panel<TournamentPanel>("Tournament Panel", canvas);
         tournament.boostButton = Obj("Boost Button", tournament.transform, true);
-        TournCard card = Obj("Tourn Card All Damage", tournament.transform, true).AddComponent<TournCard>();
-        card.iconImage = new Sprite { name = "Card All Damage" };
-        card.bonusAmt = 2f;
-        card.multBonusAmt = true;
-        card.usePrefix = "+";
-        card.useSuffix = "%";
-        card.useDataType = "0";
-        card.title = "All Damage";
-        card.desc = "Increases all hero damage.";
-        NewCardCell cardCell = Obj("New Card Cell", tournament.transform, false).AddComponent<NewCardCell>();
-        cardCell.tournCard = card;
-        cardCell.rectTransform = cardCell.gameObject.AddComponent<RectTransform>();
         SkillTreePanel skillTree = Panel<SkillTreePanel>("Skill Tree Panel", canvas);
         iap.iapPanel = iapPanel;
         iap.adIapPanel = adIapPanel;
@@ -566,12 +555,6 @@ public static class Scenes
         panel.loadingIconRT = icon.AddComponent<RectTransform>();
         panel.loadingIcon = icon.AddComponent<Image>();
         panel.whiteBg = Obj("White Bg", panel.loadingPanel.transform, false).AddComponent<Image>();
-        panel.listSprites1 = Sprites("Summon Common", 10);
-        panel.listSprites2 = Sprites("Summon Uncommon", 10);
-        panel.listSprites3 = Sprites("Summon Rare", 10);
-        panel.listSprites4 = Sprites("Summon Ultra-Rare", 10);
-        panel.listSprites5 = Sprites("Summon Legendary", 10);
-        panel.listSprites6 = Sprites("Summon Mythic", 10);
 
         Transform summary = Obj("Summary Panel", t, true).transform;
         panel.summaryHeroesBoughtText = Obj("Heroes Bought Text", summary, true).AddComponent<Text>();
@@ -639,21 +622,17 @@ public static class Scenes
         {
             go.AddComponent<UseSpell>().particleSystem = go.AddComponent<ParticleSystem>();
         });
-        ui.particlesLevelUp = Pool("Level Up Particles", 5, combatObjects, go =>
+        // The level-up and coin particles stop and disable themselves after playing, as the scene's
+        // particle systems do.
+        Action<GameObject> playThenHide = go =>
         {
             ParticlesPlayThenHide particles = go.AddComponent<ParticlesPlayThenHide>();
             particles.particleSystem = go.AddComponent<ParticleSystem>();
             particles.hideAfterTime = 1.5f;
-        });
-        // The coin particles stop and disable themselves after playing, as the scene's particle
-        // systems do.
+        };
+        ui.particlesLevelUp = Pool("Level Up Particles", 5, combatObjects, playThenHide);
         ui.goldDropParticlesPool = new List<ParticleSystem>();
-        foreach (GameObject go in Pool("Gold Drop Particles", 30, combatObjects, go =>
-        {
-            ParticlesPlayThenHide particles = go.AddComponent<ParticlesPlayThenHide>();
-            particles.particleSystem = go.AddComponent<ParticleSystem>();
-            particles.hideAfterTime = 1.5f;
-        }))
+        foreach (GameObject go in Pool("Gold Drop Particles", 30, combatObjects, playThenHide))
         {
             ui.goldDropParticlesPool.Add(go.GetComponent<ParticleSystem>());
         }

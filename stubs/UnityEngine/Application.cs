@@ -16,7 +16,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(Str(message));
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + Str(message));
         public static void LogError(object message) => Console.WriteLine("Error: " + Str(message));
         static string Str(object message) => message?.ToString() ?? "Null";
     }

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: GameObject (activation, components, Find, SendMessage).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -83,16 +82,12 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-
         // Active objects of the scene only, as in Unity.
         public static GameObject Find(string name)
         {
             foreach (var go in Player.SceneObjects()) if (go.activeInHierarchy && go.name == name) return go;
             return null;
         }
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
 
         // Calls the method (public or not) on every MonoBehaviour of this object that has it; inactive objects get no messages.
         public void SendMessage(string methodName, object value)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: JsonUtility and the serializer's field rules (public or [SerializeField], not [NonSerialized], no properties), on Newtonsoft.Json.
+// Stand-in for the Unity engine: JsonUtility and the serializer's field rules (public, not [NonSerialized], no properties), on Newtonsoft.Json.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -61,7 +61,7 @@ namespace UnityEngine
         static readonly Dictionary<Type, List<FieldInfo>> cache = new Dictionary<Type, List<FieldInfo>>();
 
         internal static bool IsSerialized(FieldInfo f) =>
-            !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+            !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false) && f.IsPublic;
 
         // Serialized fields of a type, base classes first, leaving out the engine's own Object classes (their state is not script data).
         internal static List<FieldInfo> Fields(Type type)

@@ -147,7 +147,6 @@ namespace UnityEngine
         public const float Infinity = float.PositiveInfinity;
         public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
     }
 
     public static class Random

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: assets (Sprite, AudioClip) and the components that would draw or sound (Camera, Animator, AudioSource, ParticleSystem): they only record.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Sprite : Object { }
@@ -13,30 +11,20 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool isPlaying => playing && isActiveAndEnabled;
-        // The last clip PlayOneShot played and how many it played, for tests.
-        public AudioClip lastOneShot { get; private set; }
-        public int oneShotCount { get; private set; }
 
         // A disabled or inactive source plays nothing (Unity warns "Can not play a disabled audio source").
         public void Play() { if (isActiveAndEnabled) playing = true; }
         public void Stop() => playing = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (!isActiveAndEnabled) return;
-            lastOneShot = clip;
-            oneShotCount++;
-        }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
 
     public class Animator : Behaviour
     {
         string state = "";
-        Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public void Play(string stateName) => state = stateName;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(state);
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
+        public void SetFloat(string name, float value) { }
     }
 
     public struct AnimatorStateInfo

@@ -380,6 +380,5 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Player.FrameStep;
-        public static float time => (float)Player.Now;
     }
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         public const string FolderVariable = "GAME_SAVE_DIR";
-        static Dictionary<string, object> keys;  // values: string, int or float; read lazily
+        static Dictionary<string, object> keys;  // values: string or int; read lazily
 
         static string Folder
         {
@@ -31,7 +31,6 @@ namespace UnityEngine
                     foreach (var p in JObject.Parse(File.ReadAllText(FilePath)).Properties())
                     {
                         if (p.Value.Type == JTokenType.Integer) keys[p.Name] = (int)p.Value;
-                        else if (p.Value.Type == JTokenType.Float) keys[p.Name] = (float)p.Value;
                         else if (p.Value.Type == JTokenType.String) keys[p.Name] = (string)p.Value;
                     }
                 return keys;
@@ -40,13 +39,8 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) => Keys[key] = value ?? "";
         public static void SetInt(string key, int value) => Keys[key] = value;
-        public static void SetFloat(string key, float value) => Keys[key] = value;
         public static string GetString(string key, string defaultValue = "") => Keys.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static int GetInt(string key, int defaultValue = 0) => Keys.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Keys.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static bool HasKey(string key) => Keys.ContainsKey(key);
-        public static void DeleteKey(string key) => Keys.Remove(key);
-        public static void DeleteAll() => Keys.Clear();
 
         public static void Save()
         {

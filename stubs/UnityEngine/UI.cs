@@ -4,11 +4,10 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
+    // Nothing is drawn, so the alpha is not kept.
     public class CanvasRenderer : Component
     {
-        float alpha = 1f;
-        public void SetAlpha(float alpha) => this.alpha = alpha;
-        public float GetAlpha() => alpha;
+        public void SetAlpha(float alpha) { }
     }
 }
 
@@ -20,8 +19,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
 
         internal UnityEvent Copy()
@@ -39,8 +36,7 @@ namespace UnityEngine.UI
     {
         public Color color { get; set; } = Color.white;
         public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? (CanvasRenderer)gameObject.AddComponent(typeof(CanvasRenderer));
-        // Sets the alpha at once (no tween).
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => canvasRenderer.SetAlpha(alpha);
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
     }
 
     public class Text : Graphic

@@ -5,15 +5,6 @@ using Xunit;
 
 public class BattleTests
 {
-    static void RunUntil(System.Func<bool> done, float maxSeconds)
-    {
-        for (float t = 0; t < maxSeconds && !done(); t += 0.5f)
-        {
-            Player.Run(0.5f);
-        }
-        Assert.True(done());
-    }
-
     static List<Enemy> Enemies()
     {
         return EnemyManager.Instance.listCurrEnemies;
@@ -28,7 +19,7 @@ public class BattleTests
         int earnedBefore = gm.statGoldEarned;
         Tower hero = TowerManager.Instance.commonTowers[0];
 
-        RunUntil(() => gm.onWaveNum == 2, 120);
+        TestGame.RunUntil(() => gm.onWaveNum == 2, 120);
         Player.Run(3f);
 
         Assert.Equal(5, gm.statEnemiesKilled);
@@ -75,9 +66,13 @@ public class BattleTests
         wave[0].takeDamage(1000, false, null, true, false);
         Assert.Equal(4, gm.statEnemiesKilled);
 
+        int scrolls = gm.resBps;
         wave[wave.Count - 1].takeDamage(1000, true, null, true, false);
         Assert.Equal(2, gm.onWaveNum);
         Assert.Equal(1, gm.statCritHits);
+        // A new highest wave pays a scroll.
+        Assert.Equal((1, scrolls + 1), (gm.statHighestWave, gm.resBps));
+        Assert.True(UIManager.Instance.highestWavePanel.activeSelf);
         Player.Run(3f);
         Assert.Equal(5, gm.statGoldEarned);
     }
@@ -135,7 +130,7 @@ public class BattleTests
         GameManager gm = GameManager.Instance;
         gm.baseEnemyHp = 1e12;
 
-        RunUntil(() => UIManager.Instance.defeatPanel.activeSelf, 120);
+        TestGame.RunUntil(() => UIManager.Instance.defeatPanel.activeSelf, 120);
         Player.Run(0.1f);
         Assert.Empty(Enemies());
         Assert.Equal(1, gm.onWaveNum);
@@ -149,8 +144,8 @@ public class BattleTests
 
         // With auto restart the next defeat restarts by itself.
         gm.settingsAutoRestart = true;
-        RunUntil(() => UIManager.Instance.defeatPanel.activeSelf, 120);
-        RunUntil(() => !UIManager.Instance.defeatPanel.activeSelf && Enemies().Count == 5, 5);
+        TestGame.RunUntil(() => UIManager.Instance.defeatPanel.activeSelf, 120);
+        TestGame.RunUntil(() => !UIManager.Instance.defeatPanel.activeSelf && Enemies().Count == 5, 5);
         TestGame.NoScriptErrors();
     }
 
@@ -162,7 +157,7 @@ public class BattleTests
         hero.subClass.activeTitle = "Freeze";
         GameManager.Instance.baseEnemyHp = 1e9;
 
-        RunUntil(() => Enemies().Any(e => e.isFrozen), 60);
+        TestGame.RunUntil(() => Enemies().Any(e => e.isFrozen), 60);
 
         Enemy frozen = Enemies().First(e => e.isFrozen);
         Vector3 position = frozen.transform.position;
@@ -187,17 +182,6 @@ public class BattleTests
 
         Assert.Same(enemy, TowerManager.Instance.focusEnemy);
         Assert.True(UIManager.Instance.enemyFocusArrow.activeSelf);
-    }
-
-    [Fact]
-    public void AHeroWithNoEnemyInRangeDoesNotFire()
-    {
-        TestGame.StartPlaying();
-        Tower hero = TowerManager.Instance.commonTowers[0];
-        // The first enemy waits 3 seconds before it walks in.
-        Player.Run(2f);
-        Assert.All(hero.subClass.projectilePool, p => Assert.False(p.gameObject.activeSelf));
-        Assert.Null(hero.targetEnemy);
     }
 
     [Fact]

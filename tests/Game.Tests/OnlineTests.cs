@@ -23,15 +23,6 @@ public class OnlineTests
         return found;
     }
 
-    static void RunUntil(Func<bool> done, float maxSeconds)
-    {
-        for (float t = 0; t < maxSeconds && !done(); t += 0.05f)
-        {
-            Player.Frame();
-        }
-        Assert.True(done());
-    }
-
     [Fact]
     public void LogsInAsTheSamePlayerOnEveryStartAndShowsTheModeTilesByServerTime()
     {
@@ -72,7 +63,10 @@ public class OnlineTests
     [Fact]
     public void AMinuteOfPlayPostsTheStatisticsAndTheLeaderboardsShowThemTabByTab()
     {
-        TestGame.StartPlaying();
+        string saveDir = TestGame.NewSaveDir();
+        Environment.SetEnvironmentVariable(Kongregate.Page.UserVariable, "Aragorn");
+        TestGame.Start(saveDir);
+        TestGame.PlayTutorial();
         GameManager gm = GameManager.Instance;
         // Modes and purchases are dormant: their counts are set as those would leave them.
         gm.leadChalMapKills = 3;
@@ -84,7 +78,8 @@ public class OnlineTests
         Player.Run(61f);
 
         Assert.True(gm.statEnemiesKilled > 0);
-        Assert.All(statistics, s => Assert.NotNull(Entry(s)));
+        // The Kongregate name is the display name.
+        Assert.All(statistics, s => Assert.Equal("Aragorn", Entry(s).DisplayName));
         // Deltas posted add up; what is not posted yet waits in the lead counters.
         Assert.Equal(gm.statEnemiesKilled - gm.leadEnemiesKilled, Entry("Enemies Killed").StatValue);
         Assert.Equal(gm.statTotalWaves - gm.leadTotalWaves, Entry("Total Waves").StatValue);
@@ -110,7 +105,7 @@ public class OnlineTests
             TestGame.Run("click LeaderboardsPanel.clickedButton " + tab);
             LeaderboardsCell first = panel.listCells[0];
             Assert.Equal("1", first.placeText.text);
-            Assert.Equal(LoginManager.Instance.playFabID, first.nameText.text);
+            Assert.Equal("Aragorn", first.nameText.text);
             Assert.Equal(expected[tab].ToString("n0"), first.scoreText.text);
             for (int other = 0; other < 6; other++)
             {
@@ -121,7 +116,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void ARestartAfterFiveMinutesAwayPaysOfflineGoldAndShowsItsPanel()
+    public void ARestartAfterTenMinutesAwayPaysOfflineGoldAndShowsItsPanel()
     {
         string saveDir = TestGame.StartPlaying();
 
@@ -187,29 +182,6 @@ public class OnlineTests
         TestGame.Run("click UIManager.giftButton");
         Assert.Equal(gold + 100, gm.resGold);
         Assert.True(UIManager.Instance.giftButton.enabled);
-        Environment.SetEnvironmentVariable(PlayFabServer.TitleDataVariable, null);
-        TestGame.NoScriptErrors();
-    }
-
-    [Fact]
-    public void TheKongregateNameBecomesTheDisplayNameOnTheLeaderboard()
-    {
-        string saveDir = TestGame.NewSaveDir();
-        Environment.SetEnvironmentVariable(Kongregate.Page.UserVariable, "Aragorn");
-        TestGame.Start(saveDir);
-        Assert.True(LoginManager.Instance.PlayerLoggedIntoKongregate);
-        Assert.Equal("Aragorn", GameManager.Instance.playerName);
-        Player.Run(1f);
-        Assert.All(statistics, s => Assert.Equal("Aragorn", Entry(s).DisplayName));
-
-        // On the Kongregate build Settings shows the name read-only: typing changes nothing, here or on the server.
-        TestGame.Run("open SettingsPanel", "type SettingsPanel.playerNameField Boromir", "click SettingsPanel.updatePlayerName");
-        SettingsPanel settings = UnityEngine.Object.FindObjectOfType<SettingsPanel>();
-        Assert.False(settings.playerNameField.interactable);
-        Assert.Equal("Aragorn", settings.playerNameField.text);
-        Assert.Equal("Aragorn", GameManager.Instance.playerName);
-        Assert.Equal("Aragorn", Entry("Highest Wave").DisplayName);
-        Environment.SetEnvironmentVariable(Kongregate.Page.UserVariable, null);
         TestGame.NoScriptErrors();
     }
 
@@ -247,12 +219,12 @@ public class OnlineTests
         GameManager gm = GameManager.Instance;
         gm.statHighestWave = 30;
         string playFabId = LoginManager.Instance.playFabID;
-        RunUntil(() => UIManager.Instance.epicBossText.text == "Play!", 21);
+        TestGame.RunUntil(() => UIManager.Instance.epicBossText.text == "Play!", 21);
 
         // The server forgets the session: the next time check fails, logs in again and shows the modes offline.
         Assert.NotEqual(5, gm.tournStatus);
         PlayFabServer.Clear();
-        RunUntil(() => gm.tournStatus == 5, 21);
+        TestGame.RunUntil(() => gm.tournStatus == 5, 21);
         Assert.Equal("N/A", UIManager.Instance.epicBossText.text);
         Assert.Equal("N/A", UIManager.Instance.tournamentText.text);
         Assert.False(UIManager.Instance.dailyPlayButton.activeSelf);

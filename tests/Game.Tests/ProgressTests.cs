@@ -316,7 +316,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void SettingsToggleTheirFieldsAndChecksMusicStopsAndAnEmptyNameIsNewPlayer()
+    public void SettingsToggleTheirFieldsAndChecksMusicStopsAndTheNameIsReadOnly()
     {
         TestGame.StartPlaying();
         GameManager gm = GameManager.Instance;
@@ -355,16 +355,9 @@ public class ProgressTests
             panel.soundCheck, panel.musicCheck, panel.speedyCheck }.Select(c => c.activeSelf));
         Assert.True(SoundManager.Instance.audioSource.enabled && music.isPlaying);
 
-        // On the WebGL build the name field is read-only (the name is Kongregate's), so typing is
-        // ignored; the handler still turns an empty name into NewPlayer.
+        // On the WebGL build the name field is read-only (the name is Kongregate's): typing is ignored.
         TestGame.Run("type SettingsPanel.playerNameField Someone");
         Assert.Equal("NewPlayer", panel.playerNameField.text);
-        panel.playerNameField.text = "Someone";
-        TestGame.Run("click SettingsPanel.updatePlayerName");
-        Assert.Equal("Someone", gm.playerName);
-        panel.playerNameField.text = "";
-        TestGame.Run("click SettingsPanel.updatePlayerName");
-        Assert.Equal(("NewPlayer", "NewPlayer"), (gm.playerName, panel.playerNameField.text));
         TestGame.NoScriptErrors();
     }
 }

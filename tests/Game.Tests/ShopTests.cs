@@ -108,140 +108,119 @@ public class ShopTests
 
         // Signed in: the page names the user and the game takes the name.
         StartLoggedIn();
-        try
-        {
-            gm = GameManager.Instance;
-            Assert.True(LoginManager.Instance.PlayerLoggedIntoKongregate);
-            Assert.Equal(User, LoginManager.Instance.KongregateUsername);
-            Assert.Equal(User, gm.playerName);
-            Assert.True(PageGot("call kongregate.stats.submit(initialized, 1)"));
-            gold = gm.resGold;
-            scrolls = gm.resBps;
-            gems = gm.resGems;
-            int heroes = gm.statHeroesUnlocked;
+        gm = GameManager.Instance;
+        Assert.True(LoginManager.Instance.PlayerLoggedIntoKongregate);
+        Assert.Equal(User, LoginManager.Instance.KongregateUsername);
+        Assert.Equal(User, gm.playerName);
+        Assert.True(PageGot("call kongregate.stats.submit(initialized, 1)"));
+        gold = gm.resGold;
+        scrolls = gm.resBps;
+        gems = gm.resGems;
+        int heroes = gm.statHeroesUnlocked;
 
-            IapManagerKong.Instance.buyStarterPack();
+        IapManagerKong.Instance.buyStarterPack();
 
-            Assert.True(PageGot("kongregate.mtx.purchaseItems(['ihtd.starterpack']"));
-            Assert.False(PageGot("showRegistrationBox"));
-            Assert.True(UIManager.Instance.iapBlackBg.activeSelf);
-            Assert.True(UIManager.Instance.iapPurchasing.activeSelf);
-            Assert.False(UIManager.Instance.iapFailed.activeSelf);
+        Assert.True(PageGot("kongregate.mtx.purchaseItems(['ihtd.starterpack']"));
+        Assert.False(PageGot("showRegistrationBox"));
+        Assert.True(UIManager.Instance.iapBlackBg.activeSelf);
+        Assert.True(UIManager.Instance.iapPurchasing.activeSelf);
+        Assert.False(UIManager.Instance.iapFailed.activeSelf);
 
-            Player.Frame();
+        Player.Frame();
 
-            Assert.False(UIManager.Instance.iapPurchasing.activeSelf);
-            Assert.True(UIManager.Instance.iapFailed.activeSelf);
-            Assert.False(gm.iapStarterPack);
-            Assert.False(TowerManager.Instance.ranger.isUnlocked);
-            Assert.Equal(heroes, gm.statHeroesUnlocked);
-            Assert.Equal(gold, gm.resGold);
-            Assert.Equal(scrolls, gm.resBps);
-            Assert.Equal(gems, gm.resGems);
-            Assert.Equal(0, gm.statMoneySpent);
-            TestGame.NoScriptErrors();
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable(Kongregate.Page.UserVariable, null);
-        }
+        Assert.False(UIManager.Instance.iapPurchasing.activeSelf);
+        Assert.True(UIManager.Instance.iapFailed.activeSelf);
+        Assert.False(gm.iapStarterPack);
+        Assert.False(TowerManager.Instance.ranger.isUnlocked);
+        Assert.Equal(heroes, gm.statHeroesUnlocked);
+        Assert.Equal(gold, gm.resGold);
+        Assert.Equal(scrolls, gm.resBps);
+        Assert.Equal(gems, gm.resGems);
+        Assert.Equal(0, gm.statMoneySpent);
+        TestGame.NoScriptErrors();
     }
 
     [Fact]
     public void APaidStarterPackGrantsItsResourcesAndHeroes()
     {
         StartLoggedIn();
-        try
-        {
-            GameManager gm = GameManager.Instance;
-            TowerManager tm = TowerManager.Instance;
-            TestGame.Run("open UIManager.packPanelMain", "open UIManager.packStarterButton");
-            int gold = gm.resGold, scrolls = gm.resBps, gems = gm.resGems, heroes = gm.statHeroesUnlocked;
+        GameManager gm = GameManager.Instance;
+        TowerManager tm = TowerManager.Instance;
+        TestGame.Run("open UIManager.packPanelMain", "open UIManager.packStarterButton");
+        int gold = gm.resGold, scrolls = gm.resBps, gems = gm.resGems, heroes = gm.statHeroesUnlocked;
 
-            BuyPaid(IapManagerKong.Instance.buyStarterPack);
+        BuyPaid(IapManagerKong.Instance.buyStarterPack);
 
-            Assert.True(gm.iapStarterPack);
-            Assert.Equal(gold + 5000, gm.resGold);
-            Assert.Equal(scrolls + 150, gm.resBps);
-            Assert.Equal(gems + 150, gm.resGems);
-            Assert.Equal((gems + 150).ToString("n0"), UIManager.Instance.resGemsText.text);
-            Assert.Equal(8, gm.statMoneySpent);
-            Assert.True(tm.ranger.isUnlocked);
-            Assert.True(tm.assassin.isUnlocked);
-            Assert.Equal(heroes + 2, gm.statHeroesUnlocked);
-            Assert.True(UIManager.Instance.iapSuccessful.activeSelf);
-            Assert.False(UIManager.Instance.iapPurchasing.activeSelf);
-            Assert.False(UIManager.Instance.packPanelMain.activeSelf);
-            Assert.False(UIManager.Instance.packStarterButton.activeSelf);
-            Assert.True(PageGot("kongregate.mtx.requestUserItemList"));
+        Assert.True(gm.iapStarterPack);
+        Assert.Equal(gold + 5000, gm.resGold);
+        Assert.Equal(scrolls + 150, gm.resBps);
+        Assert.Equal(gems + 150, gm.resGems);
+        Assert.Equal((gems + 150).ToString("n0"), UIManager.Instance.resGemsText.text);
+        Assert.Equal(8, gm.statMoneySpent);
+        Assert.True(tm.ranger.isUnlocked);
+        Assert.True(tm.assassin.isUnlocked);
+        Assert.Equal(heroes + 2, gm.statHeroesUnlocked);
+        Assert.True(UIManager.Instance.iapSuccessful.activeSelf);
+        Assert.False(UIManager.Instance.iapPurchasing.activeSelf);
+        Assert.False(UIManager.Instance.packPanelMain.activeSelf);
+        Assert.False(UIManager.Instance.packStarterButton.activeSelf);
+        Assert.True(PageGot("kongregate.mtx.requestUserItemList"));
 
-            // The grant is saved: it is there after a restart.
-            TestGame.Restart(Environment.GetEnvironmentVariable("GAME_SAVE_DIR"));
-            Assert.True(GameManager.Instance.iapStarterPack);
-            Assert.True(TowerManager.Instance.ranger.isUnlocked);
-            Assert.Equal(gold + 5000, GameManager.Instance.resGold);
-            TestGame.NoScriptErrors();
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable(Kongregate.Page.UserVariable, null);
-        }
+        // The grant is saved: it is there after a restart.
+        TestGame.Restart(Environment.GetEnvironmentVariable("GAME_SAVE_DIR"));
+        Assert.True(GameManager.Instance.iapStarterPack);
+        Assert.True(TowerManager.Instance.ranger.isUnlocked);
+        Assert.Equal(gold + 5000, GameManager.Instance.resGold);
+        TestGame.NoScriptErrors();
     }
 
     [Fact]
     public void PaidPacksRefreshTheAdOfferTheSkillTreeKeysAndTheTournamentBoost()
     {
         StartLoggedIn();
-        try
-        {
-            GameManager gm = GameManager.Instance;
-            AdIapPanel adPanel = UnityEngine.Object.FindObjectOfType<AdIapPanel>(true);
-            SkillTreePanel skillTree = UnityEngine.Object.FindObjectOfType<SkillTreePanel>(true);
-            TournamentPanel tourn = UnityEngine.Object.FindObjectOfType<TournamentPanel>(true);
+        GameManager gm = GameManager.Instance;
+        AdIapPanel adPanel = UnityEngine.Object.FindObjectOfType<AdIapPanel>(true);
+        SkillTreePanel skillTree = UnityEngine.Object.FindObjectOfType<SkillTreePanel>(true);
+        TournamentPanel tourn = UnityEngine.Object.FindObjectOfType<TournamentPanel>(true);
 
-            // The ad offer shows pack 2's amounts when it opens; bought from it (the shop closed),
-            // pack 3 grants them. With the permanent 2x speed owned they double.
-            TestGame.Run("open AdIapPanel");
-            Assert.Equal("+50,000", adPanel.resGoldText.text);
-            Assert.Equal("+500", adPanel.resGemsText.text);
-            Assert.Equal("+500", adPanel.resOrbsText.text);
-            TestGame.Run("close AdIapPanel");
-            gm.iap2xGameSpeed = true;
-            TestGame.Run("open AdIapPanel");
-            int gold = gm.resGold, scrolls = gm.resBps, gems = gm.resGems, orbs = gm.resOrbs;
-            BuyPaid(IapManagerKong.Instance.buyRes3);
-            Assert.Equal(gold + 100000, gm.resGold);
-            Assert.Equal(scrolls + 1000, gm.resBps);
-            Assert.Equal(gems + 1000, gm.resGems);
-            Assert.Equal(orbs + 500, gm.resOrbs);
-            Assert.Equal("+100,000", adPanel.resGoldText.text);
-            Assert.Equal("+1,000", adPanel.resGemsText.text);
-            Assert.Equal("+500", adPanel.resOrbsText.text);
+        // The ad offer shows pack 2's amounts when it opens; bought from it (the shop closed),
+        // pack 3 grants them. With the permanent 2x speed owned they double.
+        TestGame.Run("open AdIapPanel");
+        Assert.Equal("+50,000", adPanel.resGoldText.text);
+        Assert.Equal("+500", adPanel.resGemsText.text);
+        Assert.Equal("+500", adPanel.resOrbsText.text);
+        TestGame.Run("close AdIapPanel");
+        gm.iap2xGameSpeed = true;
+        TestGame.Run("open AdIapPanel");
+        int gold = gm.resGold, scrolls = gm.resBps, gems = gm.resGems, orbs = gm.resOrbs;
+        BuyPaid(IapManagerKong.Instance.buyRes3);
+        Assert.Equal(gold + 100000, gm.resGold);
+        Assert.Equal(scrolls + 1000, gm.resBps);
+        Assert.Equal(gems + 1000, gm.resGems);
+        Assert.Equal(orbs + 500, gm.resOrbs);
+        Assert.Equal("+100,000", adPanel.resGoldText.text);
+        Assert.Equal("+1,000", adPanel.resGemsText.text);
+        Assert.Equal("+500", adPanel.resOrbsText.text);
 
-            // A keys pack: the skill tree shows the new balance.
-            int keys = gm.resSps;
-            BuyPaid(IapManagerKong.Instance.buyBountyKeys2);
-            Assert.Equal(keys + 50, gm.resSps);
-            Assert.Equal((keys + 50).ToString("n0"), skillTree.keysText.text);
+        // A keys pack: the skill tree shows the new balance.
+        int keys = gm.resSps;
+        BuyPaid(IapManagerKong.Instance.buyBountyKeys2);
+        Assert.Equal(keys + 50, gm.resSps);
+        Assert.Equal((keys + 50).ToString("n0"), skillTree.keysText.text);
 
-            // The tournament boost hides its offer.
-            TestGame.Run("open UIManager.tournBoostPanel");
-            Assert.True(tourn.boostButton.activeSelf);
-            BuyPaid(IapManagerKong.Instance.buyTournBoost);
-            Assert.True(gm.iapTournBoost);
-            Assert.False(UIManager.Instance.tournBoostPanel.activeSelf);
-            Assert.False(tourn.boostButton.activeSelf);
-            Assert.Equal(10 + 20 + 5, gm.statMoneySpent);
+        // The tournament boost hides its offer.
+        TestGame.Run("open UIManager.tournBoostPanel");
+        Assert.True(tourn.boostButton.activeSelf);
+        BuyPaid(IapManagerKong.Instance.buyTournBoost);
+        Assert.True(gm.iapTournBoost);
+        Assert.False(UIManager.Instance.tournBoostPanel.activeSelf);
+        Assert.False(tourn.boostButton.activeSelf);
+        Assert.Equal(10 + 20 + 5, gm.statMoneySpent);
 
-            // The page's unpaid answers that follow change nothing granted.
-            Player.Frame();
-            Assert.True(gm.iapTournBoost);
-            Assert.Equal(keys + 50, gm.resSps);
-            TestGame.NoScriptErrors();
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable(Kongregate.Page.UserVariable, null);
-        }
+        // The page's unpaid answers that follow change nothing granted.
+        Player.Frame();
+        Assert.True(gm.iapTournBoost);
+        Assert.Equal(keys + 50, gm.resSps);
+        TestGame.NoScriptErrors();
     }
 }

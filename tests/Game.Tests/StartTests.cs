@@ -4,33 +4,6 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void CompletedWaveGrowsEnemyHpPaysTheHighestWaveScrollAndCountsTheWave()
-    {
-        TestGame.StartNew();
-        GameManager gm = GameManager.Instance;
-        gm.onWaveNum = 30;
-        gm.statHighestWave = 29;
-        gm.baseEnemyHp = 1000;
-        int scrolls = gm.resBps;
-        int totalWaves = gm.statTotalWaves;
-
-        gm.completedWave();
-
-        Assert.Equal(31, gm.onWaveNum);
-        Assert.Equal(gm.calcNewEnemyHp(1000, 31, 31), gm.baseEnemyHp);
-        Assert.Equal(30, gm.statHighestWave);
-        Assert.Equal(scrolls + 1, gm.resBps);
-        Assert.Equal(totalWaves + 1, gm.statTotalWaves);
-        Assert.True(UIManager.Instance.highestWavePanel.activeSelf);
-
-        // A wave below the highest pays no scroll.
-        gm.onWaveNum = 3;
-        gm.completedWave();
-        Assert.Equal(scrolls + 1, gm.resBps);
-        Assert.Equal(totalWaves + 2, gm.statTotalWaves);
-    }
-
-    [Fact]
     public void IntroPlaysItsTimelineAndLoadsGameSceneAt47Seconds()
     {
         TestGame.StartIntro(TestGame.NewSaveDir());

@@ -66,6 +66,15 @@ public static class TestGame
         }
     }
 
+    public static void RunUntil(Func<bool> done, float maxSeconds)
+    {
+        for (float t = 0; t < maxSeconds && !done(); t += 0.5f)
+        {
+            Player.Run(0.5f);
+        }
+        Assert.True(done());
+    }
+
     /// <summary>
     /// The tutorial as a new player plays it: summon the first hero, look at it, tap placement 2
     /// of the dungeon, build it there and level it up.
