@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -106,15 +105,10 @@ public static class Commands
                 Console.WriteLine("ignored: " + t.text + " is covered");
                 return;
             }
-            Call(() => button.onClick.Invoke());
+            Player.Guard(() => button.onClick.Invoke());
             return;
         }
-        MethodInfo method = null;
-        for (Type type = t.component.GetType(); type != null && method == null; type = type.BaseType)
-        {
-            method = type.GetMethods(Members | BindingFlags.DeclaredOnly)
-                .FirstOrDefault(m => m.Name == t.member && m.GetParameters().Length == args.Length);
-        }
+        MethodInfo method = Player.FindMethod(t.component.GetType(), t.member, args.Length);
         if (method == null)
         {
             throw new CommandError(t.component.GetType().Name + " has no button field or method '" + t.member + "' taking " + args.Length + " argument(s)");
@@ -125,7 +119,7 @@ public static class Commands
         {
             values[i] = Convert(args[i], parameters[i].ParameterType);
         }
-        Call(() => method.Invoke(t.component, values));
+        Player.Guard(() => method.Invoke(t.component, values));
     }
 
     static void Open(string rest, bool active)
@@ -152,7 +146,7 @@ public static class Commands
                 throw new CommandError(t.text + " is empty");
             }
         }
-        Call(() => go.SetActive(active));
+        Player.Guard(() => go.SetActive(active));
     }
 
     static void TypeText(string rest)
@@ -393,20 +387,5 @@ public static class Commands
             return int.Parse(arg, CultureInfo.InvariantCulture);
         }
         throw new CommandError("cannot pass '" + arg + "' as " + type.Name);
-    }
-
-    // A handler's exception is logged and the player goes on, as Unity does with a click's exception.
-    static void Call(Action action)
-    {
-        try
-        {
-            action();
-        }
-        catch (Exception e)
-        {
-            Exception inner = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
-            Player.Errors.Add(inner);
-            Debug.LogError(inner.ToString());
-        }
     }
 }

@@ -61,7 +61,7 @@ namespace UnityEngine
         static readonly Dictionary<Type, List<FieldInfo>> cache = new Dictionary<Type, List<FieldInfo>>();
 
         internal static bool IsSerialized(FieldInfo f) =>
-            !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false) && f.IsPublic;
+            !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false);
 
         // Serialized fields of a type, base classes first, leaving out the engine's own Object classes (their state is not script data).
         internal static List<FieldInfo> Fields(Type type)
@@ -71,7 +71,7 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(object); t = t.BaseType)
                 if (!(typeof(Object).IsAssignableFrom(t) && t.Assembly == engine)) chain.Insert(0, t);
             return cache[type] = chain
-                .SelectMany(t => t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .SelectMany(t => t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 .Where(IsSerialized).ToList();
         }
 

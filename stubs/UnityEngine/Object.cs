@@ -102,12 +102,6 @@ namespace UnityEngine
                 foreach (var x in list) copy.Add(CopyValue(x, map));
                 return copy;
             }
-            if (v is IDictionary dict)
-            {
-                var copy = (IDictionary)Activator.CreateInstance(v.GetType());
-                foreach (DictionaryEntry e in dict) copy[e.Key] = e.Value;
-                return copy;
-            }
             if (v is Events.UnityEvent ev) return ev.Copy();
             return v;
         }

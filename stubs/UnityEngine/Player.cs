@@ -294,7 +294,8 @@ namespace UnityEngine
 
         // ---- calls by name ----
 
-        internal static MethodInfo FindMethod(Type type, string name, int args)
+        // A method of the type or its bases, of any visibility, by name and parameter count; the host's clicks call handlers through it too.
+        public static MethodInfo FindMethod(Type type, string name, int args)
         {
             if (methods.TryGetValue((type, name, args), out var found)) return found;
             for (var t = type; t != null && found == null; t = t.BaseType)
@@ -329,7 +330,8 @@ namespace UnityEngine
             return false;
         }
 
-        static void Guard(Action call)
+        // Runs a script's call: an exception is logged and kept in Errors, and the player goes on (the host's clicks run through it too).
+        public static void Guard(Action call)
         {
             try { call(); }
             catch (Exception e)
