@@ -63,9 +63,7 @@ public class OnlineTests
     [Fact]
     public void AMinuteOfPlayPostsTheStatisticsAndTheLeaderboardsShowThemTabByTab()
     {
-        string saveDir = TestGame.NewSaveDir();
-        Environment.SetEnvironmentVariable(Kongregate.Page.UserVariable, "Aragorn");
-        TestGame.Start(saveDir);
+        TestGame.StartLoggedIn("Aragorn");
         TestGame.PlayTutorial();
         GameManager gm = GameManager.Instance;
         // Modes and purchases are dormant: their counts are set as those would leave them.

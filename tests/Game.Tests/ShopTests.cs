@@ -13,16 +13,6 @@ public class ShopTests
     }
 
     /// <summary>
-    /// A new game with a Kongregate user signed in on the page.
-    /// </summary>
-    static void StartLoggedIn()
-    {
-        string saveDir = TestGame.NewSaveDir();
-        Environment.SetEnvironmentVariable(Kongregate.Page.UserVariable, User);
-        TestGame.Start(saveDir);
-    }
-
-    /// <summary>
     /// A buy, then the test's own success answer before the page's unpaid one comes.
     /// </summary>
     static void BuyPaid(Action buy)
@@ -107,7 +97,7 @@ public class ShopTests
         Assert.Equal(gems, gm.resGems);
 
         // Signed in: the page names the user and the game takes the name.
-        StartLoggedIn();
+        TestGame.StartLoggedIn(User);
         gm = GameManager.Instance;
         Assert.True(LoginManager.Instance.PlayerLoggedIntoKongregate);
         Assert.Equal(User, LoginManager.Instance.KongregateUsername);
@@ -143,7 +133,7 @@ public class ShopTests
     [Fact]
     public void APaidStarterPackGrantsItsResourcesAndHeroes()
     {
-        StartLoggedIn();
+        TestGame.StartLoggedIn(User);
         GameManager gm = GameManager.Instance;
         TowerManager tm = TowerManager.Instance;
         TestGame.Run("open UIManager.packPanelMain", "open UIManager.packStarterButton");
@@ -177,7 +167,7 @@ public class ShopTests
     [Fact]
     public void PaidPacksRefreshTheAdOfferTheSkillTreeKeysAndTheTournamentBoost()
     {
-        StartLoggedIn();
+        TestGame.StartLoggedIn(User);
         GameManager gm = GameManager.Instance;
         AdIapPanel adPanel = UnityEngine.Object.FindObjectOfType<AdIapPanel>(true);
         SkillTreePanel skillTree = UnityEngine.Object.FindObjectOfType<SkillTreePanel>(true);

@@ -50,6 +50,16 @@ public static class TestGame
     }
 
     /// <summary>
+    /// A new game with a Kongregate user signed in on the page.
+    /// </summary>
+    public static void StartLoggedIn(string user)
+    {
+        string saveDir = NewSaveDir();
+        Environment.SetEnvironmentVariable(Kongregate.Page.UserVariable, user);
+        Start(saveDir);
+    }
+
+    /// <summary>
     /// Quits (the game saves) and starts again on the same save.
     /// </summary>
     public static void Restart(string saveDir)
