@@ -18,9 +18,13 @@ public class EnemyFocusArrow: MonoBehaviour {
         var curFocusEnemy = TowerManager.Instance.focusEnemy;
         if (curFocusEnemy != null) {
             if (_rectTransform != null) {
-                if (curFocusEnemy.isBoss == false && curFocusEnemy.isMiniBoss == false) {
-                    // Regular enemies get the arrow 1.5 units above their origin, bosses and mini
-                    // bosses 2.5, so it clears their taller models.
+                if (curFocusEnemy.isBountyBoss) {
+                    UtilityMethods.MoveUiElementToWorldPosition(_rectTransform, curFocusEnemy.transform.position + new Vector3(0f, 4.5f, 0f));
+                }
+                else if (curFocusEnemy.isBoss == false && curFocusEnemy.isMiniBoss == false && curFocusEnemy.isEpicBoss == false) {
+                    // Regular enemies get the arrow 1.5 units above their origin, bosses, mini bosses
+                    // and epic bosses 2.5 and bounty bosses 4.5, as their hp bars, so it clears their
+                    // taller models.
                     UtilityMethods.MoveUiElementToWorldPosition(_rectTransform, curFocusEnemy.transform.position + new Vector3(0f, 1.5f, 0f));
                 }
                 else {

@@ -1333,11 +1333,11 @@ public class GameManager : MonoBehaviour
 		PlayFab.PlayFabClientAPI.UpdatePlayerStatistics(updatePlayerStatisticsRequest, delegate
 		{
 			Debug.Log("successfully updated leaderboards");
-			leadTotalWaves = 0;
-			leadEnemiesKilled = 0;
-			leadChalMapKills = 0;
-			leadEpicBossKills = 0;
-			leadOrcHordeKills = 0;
+			leadTotalWaves -= updatePlayerStatisticsRequest.Statistics[1].Value;
+			leadEnemiesKilled -= updatePlayerStatisticsRequest.Statistics[2].Value;
+			leadChalMapKills -= updatePlayerStatisticsRequest.Statistics[5].Value;
+			leadEpicBossKills -= updatePlayerStatisticsRequest.Statistics[6].Value;
+			leadOrcHordeKills -= updatePlayerStatisticsRequest.Statistics[7].Value;
 			leadMoneyDaily = 0;
 		}, delegate
 		{

@@ -100,19 +100,18 @@ public class GoldDrop : MonoBehaviour
                 horizPos3 = new Vector3(Random.Range(-0.9f, 0.9f), 0f, Random.Range(-0.9f, 0.9f));
             }
             
-            // The distance checks use coin1's world position for all three coins, while the moves
-            // use local positions.
-            if (Vector3.Distance(coin1.transform.position, horizPos1) > 0.05f)
+            // Each coin's distance check uses its own local position, as its move does.
+            if (Vector3.Distance(coin1.transform.localPosition, horizPos1) > 0.05f)
             {
                 coin1.transform.localPosition = Vector3.MoveTowards(coin1.transform.localPosition, horizPos1, horizSpeed * Time.deltaTime);
             }
 
-            if (Vector3.Distance(coin1.transform.position, horizPos2) > 0.05f)
+            if (Vector3.Distance(coin2.transform.localPosition, horizPos2) > 0.05f)
             {
                 coin2.transform.localPosition = Vector3.MoveTowards(coin2.transform.localPosition, horizPos2, horizSpeed * Time.deltaTime);
             }
 
-            if (Vector3.Distance(coin1.transform.position, horizPos3) > 0.05f)
+            if (Vector3.Distance(coin3.transform.localPosition, horizPos3) > 0.05f)
             {
                 coin3.transform.localPosition = Vector3.MoveTowards(coin3.transform.localPosition, horizPos3, horizSpeed * Time.deltaTime);
             }

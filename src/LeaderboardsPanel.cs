@@ -142,7 +142,16 @@ public class LeaderboardsPanel : MonoBehaviour {
 		// from the last refresh are redrawn with no network call.
 		if(UIManager.Instance.updateLeaderboardTimer >= 60f) {
 			updateLeaderboards();
+		} else if(!loadedHighestWave || !loadedTotalWaves || !loadedEnemiesKilled || !loadedChallengeMap || !loadedEpicBoss || !loadedOrcHorde) {
+			// A refresh is still in flight: the loading panel stays up until Update draws its lists.
+			loadingPanel.SetActive(true);
 		} else {
+			// Cells and highlights are hidden first, so none keeps a row of another leaderboard.
+			for(int i = 0; i < listCells.Count; i++) {
+				listCells[i].gameObject.SetActive(false);
+			}
+			highlightCellTop25.SetActive(false);
+			highlightCellNearYou.SetActive(false);
 			// onLeaderboard picks one of the six list sets: 0 Highest Wave, 1 Total Waves, 2
 			// Enemies Killed, 3 Challenge Map, 4 Epic Boss, 5 Orc Horde.
 			if(onLeaderboard == 0) {
@@ -174,7 +183,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 				}
 			}
 			// The tab is shown even if its lists are still empty, for example after a failed
-			// request. Cells beyond the list length keep whatever they showed before.
+			// request. Cells beyond the list length stay hidden.
 			leaderboardsPanel.SetActive(true);
 			notConnectedPanel.SetActive(false);
 			loadingPanel.SetActive(false);
@@ -188,8 +197,8 @@ public class LeaderboardsPanel : MonoBehaviour {
 		// Resetting the timer here stops any further updatePanel call from starting a second
 		// refresh while this one is in flight.
 		UIManager.Instance.updateLeaderboardTimer = 0f;
-		// Each flag is set only in the success callback of that statistic's second request. Update
-		// waits until all six are set.
+		// Each flag is set when that statistic's second request answers, or when either of its
+		// requests fails. Update waits until all six are set.
 		loadedHighestWave = false;
 		loadedTotalWaves = false;
 		loadedEnemiesKilled = false;
@@ -285,6 +294,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 					loadedHighestWave = true;
 					return;
 				}, error2 => {
+					loadedHighestWave = true;
 					return;
 				});
 			} else {
@@ -304,11 +314,13 @@ public class LeaderboardsPanel : MonoBehaviour {
 					loadedHighestWave = true;
 					return;
 				}, error2 => {
+					loadedHighestWave = true;
 					return;
 				});
 			}
 			return;
 		}, error => {
+			loadedHighestWave = true;
 			return;
 		});
 		// Total Waves follows the same two-step pattern as Highest Wave: top 29, keep 25, then 9
@@ -346,6 +358,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 					loadedTotalWaves = true;
 					return;
 				}, error2 => {
+					loadedTotalWaves = true;
 					return;
 				});
 			} else {
@@ -364,11 +377,13 @@ public class LeaderboardsPanel : MonoBehaviour {
 					loadedTotalWaves = true;
 					return;
 				}, error2 => {
+					loadedTotalWaves = true;
 					return;
 				});
 			}
 			return;
 		}, error => {
+			loadedTotalWaves = true;
 			return;
 		});
 		// Same two-step pattern, for Enemies Killed.
@@ -405,6 +420,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 					loadedEnemiesKilled = true;
 					return;
 				}, error2 => {
+					loadedEnemiesKilled = true;
 					return;
 				});
 			} else {
@@ -423,11 +439,13 @@ public class LeaderboardsPanel : MonoBehaviour {
 					loadedEnemiesKilled = true;
 					return;
 				}, error2 => {
+					loadedEnemiesKilled = true;
 					return;
 				});
 			}
 			return;
 		}, error => {
+			loadedEnemiesKilled = true;
 			return;
 		});
 		// Same two-step pattern. Note that the statistic name differs from the list names here.
@@ -464,6 +482,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 					loadedChallengeMap = true;
 					return;
 				}, error2 => {
+					loadedChallengeMap = true;
 					return;
 				});
 			} else {
@@ -482,11 +501,13 @@ public class LeaderboardsPanel : MonoBehaviour {
 					loadedChallengeMap = true;
 					return;
 				}, error2 => {
+					loadedChallengeMap = true;
 					return;
 				});
 			}
 			return;
 		}, error => {
+			loadedChallengeMap = true;
 			return;
 		});
 		// Same two-step pattern, for Epic Boss Kills.
@@ -523,6 +544,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 					loadedEpicBoss = true;
 					return;
 				}, error2 => {
+					loadedEpicBoss = true;
 					return;
 				});
 			} else {
@@ -541,11 +563,13 @@ public class LeaderboardsPanel : MonoBehaviour {
 					loadedEpicBoss = true;
 					return;
 				}, error2 => {
+					loadedEpicBoss = true;
 					return;
 				});
 			}
 			return;
 		}, error => {
+			loadedEpicBoss = true;
 			return;
 		});
 		// Same two-step pattern, for Orc Horde Kills.
@@ -582,6 +606,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 					loadedOrcHorde = true;
 					return;
 				}, error2 => {
+					loadedOrcHorde = true;
 					return;
 				});
 			} else {
@@ -600,11 +625,13 @@ public class LeaderboardsPanel : MonoBehaviour {
 					loadedOrcHorde = true;
 					return;
 				}, error2 => {
+					loadedOrcHorde = true;
 					return;
 				});
 			}
 			return;
 		}, error => {
+			loadedOrcHorde = true;
 			return;
 		});
 	}
@@ -614,6 +641,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 	/// onto it.
 	/// </summary>
 	private void updateTableCell(LeaderboardsCell _cell, int _place, string _name, string _id, int _score) {
+		_cell.gameObject.SetActive(true);
 		_cell.placeText.text = _place.ToString("0");
 		_cell.nameText.text = _name;
 		// "n0" adds group separators and drops decimals, for example 12345 becomes "12,345" in an
@@ -639,8 +667,7 @@ public class LeaderboardsPanel : MonoBehaviour {
 	private void Update() {
 		// The loading panel is only active while a refresh is pending, so this check makes the
 		// final render run once, on the first frame after all six statistics have finished both of
-		// their requests. If any request fails, its flag stays false and the loading panel stays
-		// up.
+		// their requests. A failed request sets its flag too, so the tab shows what was loaded.
 		if(loadedHighestWave && loadedTotalWaves && loadedEnemiesKilled && loadedChallengeMap && loadedEpicBoss && loadedOrcHorde && loadingPanel.activeSelf) {
 			// updateLeaderboards has already reset the timer to 0, so this call takes the cached
 			// branch and draws the freshly filled lists instead of starting another refresh.

@@ -881,15 +881,15 @@ public class NewTowersPanel : MonoBehaviour
 
         // Mission progress here is not followed by checkMissionCompletion right away. The call at
         // the end of this method covers it.
-        if (GameManager.Instance.m7Num == 4) //16: Reach #4 Tier (or higher) on a Hero
+        if (useTower.tierLevel >= 4 && GameManager.Instance.m7Num == 4) //16: Reach #4 Tier (or higher) on a Hero
         {
           GameManager.Instance.m7CurrVal += 1;
         }
-        else if (GameManager.Instance.m8Num == 4) //16: Reach #4 Tier (or higher) on a Hero
+        else if (useTower.tierLevel >= 4 && GameManager.Instance.m8Num == 4) //16: Reach #4 Tier (or higher) on a Hero
         {
           GameManager.Instance.m8CurrVal += 1;
         }
-        else if (GameManager.Instance.m9Num == 4) //16: Reach #4 Tier (or higher) on a Hero
+        else if (useTower.tierLevel >= 4 && GameManager.Instance.m9Num == 4) //16: Reach #4 Tier (or higher) on a Hero
         {
           GameManager.Instance.m9CurrVal += 1;
         }

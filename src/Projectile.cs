@@ -122,6 +122,8 @@ public class Projectile : MonoBehaviour {
 					// This is decremented even when no new target is found, just before the
 					// projectile is reset.
 					this.bouncesRemaining--;
+					// Each bounce's flight gets its own second before the cap forces a hit.
+					this.spawnTimer = 0f;
 
 					if (this.targetEnemy == null) {
 						this.initProjectile ();

@@ -154,8 +154,8 @@ public class Tower : MonoBehaviour
         // This is the attack interval in real seconds; for example, a 1s interval at 2x game speed
         // gives 0.5s.
         float currAnimSpeed = getAttSpeed(false) / GameManager.Instance.settings2xSpeed;
-        // The clip speeds up only when it is longer than the interval; shorter clips keep whatever
-        // AnimSpeed was last set, even a speed-up left from an earlier attack.
+        // The clip speeds up only when it is longer than the interval; shorter clips play at normal
+        // speed.
         if (currAnimLength > currAnimSpeed)
         {
             // For example, a 1.2s clip with a 0.6s interval plays at 2x, and currAnimLength
@@ -163,6 +163,10 @@ public class Tower : MonoBehaviour
             float speedMultiplier = currAnimLength / currAnimSpeed;
             animator.SetFloat("AnimSpeed", speedMultiplier);
             currAnimLength *= currAnimSpeed / currAnimLength;
+        }
+        else
+        {
+            animator.SetFloat("AnimSpeed", 1f);
         }
         // The target is captured now because targetEnemy may change before the delayed dealDmg
         // runs.
@@ -731,7 +735,7 @@ public class Tower : MonoBehaviour
             targetEnemy = null;
             targetEnemy = getTargetEnemy();
         }
-        if (targetEnemy == null)
+        if (targetEnemy == null && TowerManager.Instance.focusEnemy == null)
         {
             targetEnemy = getTargetEnemy();
             return;
@@ -756,6 +760,10 @@ public class Tower : MonoBehaviour
             {
                 targetEnemy = focusEnemy;
             }
+        }
+        if (targetEnemy == null)
+        {
+            return;
         }
         //make it look at current enemy
         this.transform.localRotation = UtilityMethods.SmoothlyLook(this.transform, 

@@ -171,17 +171,21 @@ public class BattleTests
     }
 
     [Fact]
-    public void ClickingAnEnemyFocusesIt()
+    public void ClickingAnEnemyFocusesItAndAHeroSetToFocusAttacksIt()
     {
         TestGame.StartPlaying();
+        TowerManager.Instance.commonTowers[0].attPriority = 3;
         Player.Run(1f);
         Enemy enemy = Enemies()[2];
         enemy.name = "Picked Orc";
+        double hp = enemy.currHp;
 
         TestGame.Run("click " + enemy.name + "/Enemy.OnMouseDown");
 
         Assert.Same(enemy, TowerManager.Instance.focusEnemy);
         Assert.True(UIManager.Instance.enemyFocusArrow.activeSelf);
+        TestGame.RunUntil(() => enemy.currHp < hp, 30);
+        TestGame.NoScriptErrors();
     }
 
     [Fact]

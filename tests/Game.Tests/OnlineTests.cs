@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PlayFab;
@@ -86,6 +87,12 @@ public class OnlineTests
         Assert.Equal(7, Entry("Money Spent (Daily)").StatValue);
         Assert.Equal(0, gm.leadMoneyDaily);
 
+        // Another player, below Aragorn on Highest Wave alone: that tab has two rows, the others one.
+        PlayFabClientAPI.LoginWithCustomID(new LoginWithCustomIDRequest { CustomId = "Gimli", CreateAccount = true }, null, null);
+        PlayFabClientAPI.UpdatePlayerStatistics(new UpdatePlayerStatisticsRequest { Statistics = new List<StatisticUpdate> {
+            new StatisticUpdate { StatisticName = "Highest Wave", Value = 1 } } }, null, null);
+        PlayFabClientAPI.LoginWithCustomID(new LoginWithCustomIDRequest { CustomId = PlayerPrefs.GetString("PlayFabCustomId", ""), CreateAccount = true }, null, null);
+
         TestGame.Run("open LeaderboardsPanel");
         LeaderboardsPanel panel = UnityEngine.Object.FindObjectOfType<LeaderboardsPanel>();
         Assert.True(panel.leaderboardsPanel.activeSelf);
@@ -105,6 +112,7 @@ public class OnlineTests
             Assert.Equal("1", first.placeText.text);
             Assert.Equal("Aragorn", first.nameText.text);
             Assert.Equal(expected[tab].ToString("n0"), first.scoreText.text);
+            Assert.Equal(tab == 0, panel.listCells[1].gameObject.activeSelf);
             for (int other = 0; other < 6; other++)
             {
                 Assert.Equal(other == tab ? UIManager.colorGreen : UIManager.colorWhite, tabTexts[other].color);

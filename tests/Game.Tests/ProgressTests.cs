@@ -78,6 +78,7 @@ public class ProgressTests
             t.nextTierAmt = 10;
         }
         gm.resBps = 10;
+        gm.m7Num = 4; // Reach tier 4: a raise to tier 2 does not count
         int tiers = gm.statHeroTiers;
         int collections = gm.statHeroCollections;
         TestGame.Run("close NewTowersPanel", "close TowerUnlockMenu", "open TowerUnlockMenu",
@@ -85,7 +86,7 @@ public class ProgressTests
         Tower raised = Assert.Single(pack, t => t.tierLevel == 2);
         Assert.Equal((10, 10, 20), (raised.currTierAmt, raised.lastTierAmt, raised.nextTierAmt));
         // The rest of its rarity is still at tier 1: no collection.
-        Assert.Equal((0, tiers + 1, collections), (gm.resBps, gm.statHeroTiers, gm.statHeroCollections));
+        Assert.Equal((0, tiers + 1, collections, 0), (gm.resBps, gm.statHeroTiers, gm.statHeroCollections, gm.m7CurrVal));
         Assert.Equal("+5 Tier EXP", cell.tierExpText.text);
         Assert.True(cell.tierExpStuff.activeSelf && panel.listTierCells[0].gameObject.activeSelf);
         Assert.Contains("Tier Level 2", panel.listTierCells[0].mainText.text);
