@@ -611,8 +611,8 @@ public class GameManager : MonoBehaviour
 				int over17500 = onWaveNum - 17500;
 				factor14 = 10 + 10 * (over17500 / 100);
 			}
-			float hpFactor = 2f + (float)factor1 * (float)factor2 * (float)factor3 * (float)factor4 * (float)factor5 * (float)factor6 * (float)factor7 * (float)factor8 * (float)factor9 * (float)factor10 * (float)factor11 * (float)factor12 * (float)factor13 * (float)factor14;
-			double hpGain = (double)hpFactor * (double)onWaveNum;
+			float hpFactor = 2f + (float)factor1 * factor2 * factor3 * factor4 * factor5 * factor6 * factor7 * factor8 * factor9 * factor10 * factor11 * factor12 * factor13 * factor14;
+			double hpGain = (double)hpFactor * onWaveNum;
 			hpGain = Math.Round(hpGain, 0);
 			baseEnemyHp += hpGain;
 		}
@@ -1272,8 +1272,8 @@ public class GameManager : MonoBehaviour
 				int over17500 = i - 17500;
 				factor14 = 10 + 10 * (over17500 / 100);
 			}
-			float hpFactor = 2f + (float)factor1 * (float)factor2 * (float)factor3 * (float)factor4 * (float)factor5 * (float)factor6 * (float)factor7 * (float)factor8 * (float)factor9 * (float)factor10 * (float)factor11 * (float)factor12 * (float)factor13 * (float)factor14;
-			double hpGain = (double)hpFactor * (double)i;
+			float hpFactor = 2f + (float)factor1 * factor2 * factor3 * factor4 * factor5 * factor6 * factor7 * factor8 * factor9 * factor10 * factor11 * factor12 * factor13 * factor14;
+			double hpGain = (double)hpFactor * i;
 			hpGain = Math.Round(hpGain, 0);
 			totalHp += hpGain;
 		}
@@ -1500,9 +1500,9 @@ public class GameManager : MonoBehaviour
 					UIManager.Instance.epicBossText.color = UIManager.colorWhite;
 					UIManager.Instance.epicBossText.text = "N/A";
 				}
-				PlayFab.PlayFabClientAPI.GetTitleData(new GetTitleDataRequest(), delegate(GetTitleDataResult result2)
+				PlayFab.PlayFabClientAPI.GetTitleData(new GetTitleDataRequest(), delegate(GetTitleDataResult titleDataResult)
 				{
-					foreach (KeyValuePair<string, string> datum in result2.Data)
+					foreach (KeyValuePair<string, string> datum in titleDataResult.Data)
 					{
 						if (datum.Key == "TournamentDate")
 						{
@@ -1610,9 +1610,9 @@ public class GameManager : MonoBehaviour
 						UIManager.Instance.tournamentText.color = UIManager.colorWhite;
 						int secondsToTourn = 0;
 						int daysToTourn = 0;
-						if ((int)currTime.DayOfWeek < 3)
+						if ((int)currTime.DayOfWeek < day2)
 						{
-							daysToTourn = 3 - (int)currTime.DayOfWeek;
+							daysToTourn = day2 - (int)currTime.DayOfWeek;
 						}
 						else if ((int)currTime.DayOfWeek < 7)
 						{
@@ -1633,10 +1633,10 @@ public class GameManager : MonoBehaviour
 						UIManager.Instance.tournamentNotif.SetActive(false);
 						tournStatus = 4;
 					}
-				}, delegate(PlayFabError error2)
+				}, delegate(PlayFabError titleDataError)
 				{
 					Debug.Log("error getting tournament data");
-					Debug.Log(error2);
+					Debug.Log(titleDataError);
 					UIManager.Instance.tournamentImage.color = UIManager.colorWhiteFaded;
 					UIManager.Instance.tournamentText.color = UIManager.colorWhite;
 					UIManager.Instance.tournamentText.text = "N/A";
@@ -1689,7 +1689,7 @@ public class GameManager : MonoBehaviour
 	public double calcBountyMaxHp()
 	{
 		int multiplier = UnityEngine.Random.Range(75, 126);
-		return baseHpAtHighestWave * (double)multiplier;
+		return baseHpAtHighestWave * multiplier;
 	}
 
 	public string getBountyName()
@@ -1897,7 +1897,7 @@ public class GameManager : MonoBehaviour
 		{
 			cooldown = 360f;
 		}
-		float auraMultiplier = 1f - (float)Instance.auraLvl9 * 0.02f;
+		float auraMultiplier = 1f - Instance.auraLvl9 * 0.02f;
 		return cooldown * auraMultiplier;
 	}
 

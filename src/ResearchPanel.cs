@@ -356,7 +356,7 @@ public class ResearchPanel : MonoBehaviour
         // computed in int and only then stored in the double, so the product must fit in an int.
         // At L = 250 it is about 3.9e8, which fits.
         int skill1Level = GameManager.Instance.resLvlSkill1;
-        int skillBase1mult = (int)((skill1Level - 1) * 25);
+        int skillBase1mult = (skill1Level - 1) * 25;
         double skillDmg1 = skill1Level * (skill1Level) * (150 + skillBase1mult);
         // The clamp to 150 covers level 0, where the formula gives 0.
         if(skillDmg1 < 150)

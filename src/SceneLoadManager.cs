@@ -65,23 +65,23 @@ public class SceneLoadManager : MonoBehaviour
             // Each map has its own placement list and camera position. An onMapNum above 4 matches
             // no branch, which leaves the placements and camera unchanged.
             TowerManager.Instance.listTowerPlacements = TowerManager.Instance.listPlacementsDungeon;
-            UIManager.Instance.mainCamera.transform.position = (new Vector3((float)0f, (float)20f, (float)3.0f));
+            UIManager.Instance.mainCamera.transform.position = (new Vector3(0f, 20f, 3.0f));
         } else if (GameManager.Instance.onMapNum == 1)
         {
             TowerManager.Instance.listTowerPlacements = TowerManager.Instance.listPlacementsIslands;
-            UIManager.Instance.mainCamera.transform.position = (new Vector3((float)-9.0f, (float)20f, (float)3.0f));
+            UIManager.Instance.mainCamera.transform.position = (new Vector3(-9.0f, 20f, 3.0f));
         } else if (GameManager.Instance.onMapNum == 2)
         {
             TowerManager.Instance.listTowerPlacements = TowerManager.Instance.listPlacementsTemple;
-            UIManager.Instance.mainCamera.transform.position = (new Vector3((float)-5.0f, (float)20f, (float)3.0f));
+            UIManager.Instance.mainCamera.transform.position = (new Vector3(-5.0f, 20f, 3.0f));
         } else if (GameManager.Instance.onMapNum == 3)
         {
             TowerManager.Instance.listTowerPlacements = TowerManager.Instance.listPlacementsUndead;
-            UIManager.Instance.mainCamera.transform.position = (new Vector3((float)-1.0f, (float)20f, (float)4.0f));
+            UIManager.Instance.mainCamera.transform.position = (new Vector3(-1.0f, 20f, 4.0f));
         } else if (GameManager.Instance.onMapNum == 4)
         {
             TowerManager.Instance.listTowerPlacements = TowerManager.Instance.listPlacementsDesert;
-            UIManager.Instance.mainCamera.transform.position = (new Vector3((float)-4.0f, (float)20f, (float)-2.0f));
+            UIManager.Instance.mainCamera.transform.position = (new Vector3(-4.0f, 20f, -2.0f));
         }
 
 
