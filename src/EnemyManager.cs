@@ -119,9 +119,9 @@ public class EnemyManager: MonoBehaviour {
         }
 
         //Which block of 10 waves we are on
-        int rem = (GameManager.Instance.onWaveNum - 1) / 10;
+        int waveBlock = (GameManager.Instance.onWaveNum - 1) / 10;
         //The enemy lists cycle every 40 waves
-        int listNum = rem % 4;
+        int listNum = waveBlock % 4;
         if (listNum == 0) {
             //Waves 1-10, use orc enemy list
             listUseEnemies = listOrcEnemies;
@@ -157,12 +157,12 @@ public class EnemyManager: MonoBehaviour {
         
         thisWave += spawns;
         
-        // Only the very first wave 10 is held at 10; rem is 0 there, so it stays 10.
+        // Only the very first wave 10 is held at 10; waveBlock is 0 there, so it stays 10.
         if (GameManager.Instance.onWaveNum == 10) {
             thisWave = 10;
         }
 
-        thisWave += rem;
+        thisWave += waveBlock;
 
         int maxSpawns = 20;
         
@@ -240,13 +240,13 @@ public class EnemyManager: MonoBehaviour {
             }
 
             //Spawn a regular enemy
-            var rand2 = Random.Range(0, listUseEnemies.Count);
-            var newEnemy2 = Instantiate(listUseEnemies[rand2], spawnPos, Quaternion.identity);
-            newEnemy2.isOrcHorde = false;
-            newEnemy2.waitToMoveTimer = waitTime;
+            var regularIndex = Random.Range(0, listUseEnemies.Count);
+            var regularEnemy = Instantiate(listUseEnemies[regularIndex], spawnPos, Quaternion.identity);
+            regularEnemy.isOrcHorde = false;
+            regularEnemy.waitToMoveTimer = waitTime;
             waitTime += getSpawnWaitTime();
-            newEnemy2.shieldType = getShieldType();
-            listCurrEnemies.Add(newEnemy2);
+            regularEnemy.shieldType = getShieldType();
+            listCurrEnemies.Add(regularEnemy);
         }
     }
 
@@ -340,8 +340,8 @@ public class EnemyManager: MonoBehaviour {
                 if (shieldBonus > 10) {
                     shieldBonus = 10;
                 }
-                var rand2 = Random.Range(0, 100);
-                if (rand2 < shieldBonus) {
+                var shieldRoll = Random.Range(0, 100);
+                if (shieldRoll < shieldBonus) {
                     newEnemy.shieldType = Random.Range(1, 4); //1,2,3
                 }
                 else {

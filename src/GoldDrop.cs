@@ -125,15 +125,15 @@ public class GoldDrop : MonoBehaviour
             {
                 // Boss-type drops share one boss and one chest particle system, so a second boss
                 // drop within its lifetime restarts the same effect.
-                ParticleSystem newParticle = UIManager.Instance.goldDropBossParticles;
-                newParticle.transform.position = transform.position + new Vector3(0f, 1.5f, 0f);
-                newParticle.gameObject.SetActive(true);
-                newParticle.Play();
+                ParticleSystem bossParticles = UIManager.Instance.goldDropBossParticles;
+                bossParticles.transform.position = transform.position + new Vector3(0f, 1.5f, 0f);
+                bossParticles.gameObject.SetActive(true);
+                bossParticles.Play();
 
-                ParticleSystem newParticle2 = UIManager.Instance.goldDropChestParticles;
-                newParticle2.transform.position = transform.position + new Vector3(0f, 1.5f, 0f);
-                newParticle2.gameObject.SetActive(true);
-                newParticle2.Play();
+                ParticleSystem chestParticles = UIManager.Instance.goldDropChestParticles;
+                chestParticles.transform.position = transform.position + new Vector3(0f, 1.5f, 0f);
+                chestParticles.gameObject.SetActive(true);
+                chestParticles.Play();
 
                 SoundManager.Instance.playChest();
             }
@@ -162,8 +162,8 @@ public class GoldDrop : MonoBehaviour
             }
 
             int calculatedAmount = 1;
-            int calculatedAmountAlt = 0;
-            int calculatedAmountAlt2 = 0;
+            int calculatedScrolls = 0;
+            int calculatedGems = 0;
 
             // Base gold: 1, 2 past wave 600, 3 past wave 2500.
             if (GameManager.Instance.onWaveNum > 2500)
@@ -220,15 +220,15 @@ public class GoldDrop : MonoBehaviour
             {
                 // Rises by one every 50 waves. Example: wave 152 gives 3, so a mini-boss
                 // multiplies by 20 + 15 = 35 and gives 4 scrolls before cards.
-                int tenBlockIteration = (GameManager.Instance.onWaveNum - 2) / 50;
-                int goldIncrementer = 5 * tenBlockIteration;
+                int fiftyWaveBlocks = (GameManager.Instance.onWaveNum - 2) / 50;
+                int goldIncrementer = 5 * fiftyWaveBlocks;
 
                 if (isMiniBoss)
                 {
                     // Multiplies whatever base was built above, so wave, card and upgrade bonuses
                     // scale with the boss factor.
                     calculatedAmount *= 20 + goldIncrementer;
-                    calculatedAmountAlt = 1 + tenBlockIteration;
+                    calculatedScrolls = 1 + fiftyWaveBlocks;
 
                     calculatedAmount += GameManager.Instance.cardBossGold1 * 4;
                     calculatedAmount += GameManager.Instance.cardBossGold2 * 8;
@@ -236,19 +236,19 @@ public class GoldDrop : MonoBehaviour
                     calculatedAmount += GameManager.Instance.cardBossGold4 * 16;
                     calculatedAmount += GameManager.Instance.cardBossGold5 * 20;
 
-                    calculatedAmountAlt += GameManager.Instance.cardBossScrolls1;
-                    calculatedAmountAlt += GameManager.Instance.cardBossScrolls2 * 2;
-                    calculatedAmountAlt += GameManager.Instance.cardBossScrolls3 * 3;
-                    calculatedAmountAlt += GameManager.Instance.cardBossScrolls4 * 4;
-                    calculatedAmountAlt += GameManager.Instance.cardBossScrolls5 * 5;
+                    calculatedScrolls += GameManager.Instance.cardBossScrolls1;
+                    calculatedScrolls += GameManager.Instance.cardBossScrolls2 * 2;
+                    calculatedScrolls += GameManager.Instance.cardBossScrolls3 * 3;
+                    calculatedScrolls += GameManager.Instance.cardBossScrolls4 * 4;
+                    calculatedScrolls += GameManager.Instance.cardBossScrolls5 * 5;
 
 
                 }
                 else if (isBoss)
                 {
                     calculatedAmount *= 40 + (2 * goldIncrementer);
-                    calculatedAmountAlt = 3 + tenBlockIteration;
-                    calculatedAmountAlt2 = 2 + tenBlockIteration;
+                    calculatedScrolls = 3 + fiftyWaveBlocks;
+                    calculatedGems = 2 + fiftyWaveBlocks;
 
                     calculatedAmount += GameManager.Instance.cardBossGold1 * 4;
                     calculatedAmount += GameManager.Instance.cardBossGold2 * 8;
@@ -256,25 +256,25 @@ public class GoldDrop : MonoBehaviour
                     calculatedAmount += GameManager.Instance.cardBossGold4 * 16;
                     calculatedAmount += GameManager.Instance.cardBossGold5 * 20;
 
-                    calculatedAmountAlt += GameManager.Instance.cardBossScrolls1;
-                    calculatedAmountAlt += GameManager.Instance.cardBossScrolls2 * 2;
-                    calculatedAmountAlt += GameManager.Instance.cardBossScrolls3 * 3;
-                    calculatedAmountAlt += GameManager.Instance.cardBossScrolls4 * 4;
-                    calculatedAmountAlt += GameManager.Instance.cardBossScrolls5 * 5;
+                    calculatedScrolls += GameManager.Instance.cardBossScrolls1;
+                    calculatedScrolls += GameManager.Instance.cardBossScrolls2 * 2;
+                    calculatedScrolls += GameManager.Instance.cardBossScrolls3 * 3;
+                    calculatedScrolls += GameManager.Instance.cardBossScrolls4 * 4;
+                    calculatedScrolls += GameManager.Instance.cardBossScrolls5 * 5;
 
-                    calculatedAmountAlt2 += GameManager.Instance.cardBossGems1;
-                    calculatedAmountAlt2 += GameManager.Instance.cardBossGems2 * 2;
-                    calculatedAmountAlt2 += GameManager.Instance.cardBossGems3 * 3;
-                    calculatedAmountAlt2 += GameManager.Instance.cardBossGems4 * 4;
-                    calculatedAmountAlt2 += GameManager.Instance.cardBossGems5 * 5;
+                    calculatedGems += GameManager.Instance.cardBossGems1;
+                    calculatedGems += GameManager.Instance.cardBossGems2 * 2;
+                    calculatedGems += GameManager.Instance.cardBossGems3 * 3;
+                    calculatedGems += GameManager.Instance.cardBossGems4 * 4;
+                    calculatedGems += GameManager.Instance.cardBossGems5 * 5;
                 }
                 else if (isChestMimic)
                 {
                     calculatedAmount *= 80 + (3 * goldIncrementer);
                     // The mimic's scroll and gem base is fixed at 1 and does not grow with the
                     // wave.
-                    calculatedAmountAlt = 1;
-                    calculatedAmountAlt2 = 1;
+                    calculatedScrolls = 1;
+                    calculatedGems = 1;
 
                     calculatedAmount += GameManager.Instance.cardBossGold1 * 4;
                     calculatedAmount += GameManager.Instance.cardBossGold2 * 8;
@@ -282,17 +282,17 @@ public class GoldDrop : MonoBehaviour
                     calculatedAmount += GameManager.Instance.cardBossGold4 * 16;
                     calculatedAmount += GameManager.Instance.cardBossGold5 * 20;
 
-                    calculatedAmountAlt += GameManager.Instance.cardBossScrolls1;
-                    calculatedAmountAlt += GameManager.Instance.cardBossScrolls2 * 2;
-                    calculatedAmountAlt += GameManager.Instance.cardBossScrolls3 * 3;
-                    calculatedAmountAlt += GameManager.Instance.cardBossScrolls4 * 4;
-                    calculatedAmountAlt += GameManager.Instance.cardBossScrolls5 * 5;
+                    calculatedScrolls += GameManager.Instance.cardBossScrolls1;
+                    calculatedScrolls += GameManager.Instance.cardBossScrolls2 * 2;
+                    calculatedScrolls += GameManager.Instance.cardBossScrolls3 * 3;
+                    calculatedScrolls += GameManager.Instance.cardBossScrolls4 * 4;
+                    calculatedScrolls += GameManager.Instance.cardBossScrolls5 * 5;
 
-                    calculatedAmountAlt2 += GameManager.Instance.cardBossGems1;
-                    calculatedAmountAlt2 += GameManager.Instance.cardBossGems2 * 2;
-                    calculatedAmountAlt2 += GameManager.Instance.cardBossGems3 * 3;
-                    calculatedAmountAlt2 += GameManager.Instance.cardBossGems4 * 4;
-                    calculatedAmountAlt2 += GameManager.Instance.cardBossGems5 * 5;
+                    calculatedGems += GameManager.Instance.cardBossGems1;
+                    calculatedGems += GameManager.Instance.cardBossGems2 * 2;
+                    calculatedGems += GameManager.Instance.cardBossGems3 * 3;
+                    calculatedGems += GameManager.Instance.cardBossGems4 * 4;
+                    calculatedGems += GameManager.Instance.cardBossGems5 * 5;
                 }
             }
 
@@ -302,24 +302,24 @@ public class GoldDrop : MonoBehaviour
                 // The kill counter already includes this boss, hence the -1. Example: 25 prior
                 // kills give 250 + 10 * 25 * 2 = 750.
                 int actualEpicBossesKilled = GameManager.Instance.statEpicBossesKilled - 1;
-                int tenBlockEpicBossIterator = 1 + (actualEpicBossesKilled / 20);
-                calculatedAmount = 250 + (10 * (actualEpicBossesKilled * tenBlockEpicBossIterator));
+                int epicBossKillTier = 1 + (actualEpicBossesKilled / 20);
+                calculatedAmount = 250 + (10 * (actualEpicBossesKilled * epicBossKillTier));
 
-                float timeResReduction = 1f;
-                timeResReduction += GameManager.Instance.cardEpicBossRes1 * 0.005f;
-                timeResReduction += GameManager.Instance.cardEpicBossRes2 * 0.010f;
-                timeResReduction += GameManager.Instance.cardEpicBossRes3 * 0.015f;
-                timeResReduction += GameManager.Instance.cardEpicBossRes4 * 0.020f;
-                timeResReduction += GameManager.Instance.cardEpicBossRes5 * 0.025f;
+                float epicBossGoldMultiplier = 1f;
+                epicBossGoldMultiplier += GameManager.Instance.cardEpicBossRes1 * 0.005f;
+                epicBossGoldMultiplier += GameManager.Instance.cardEpicBossRes2 * 0.010f;
+                epicBossGoldMultiplier += GameManager.Instance.cardEpicBossRes3 * 0.015f;
+                epicBossGoldMultiplier += GameManager.Instance.cardEpicBossRes4 * 0.020f;
+                epicBossGoldMultiplier += GameManager.Instance.cardEpicBossRes5 * 0.025f;
 
                 // Cards add 0.5% to 2.5% each; truncated to int.
-                float increasedEpicBossGold = (float)calculatedAmount * timeResReduction;
+                float increasedEpicBossGold = calculatedAmount * epicBossGoldMultiplier;
                 calculatedAmount = (int)increasedEpicBossGold;
 
                 // Scrolls and gems are one fifteenth of the scaled gold, before the flat card
                 // bonuses are added.
-                calculatedAmountAlt = calculatedAmount / 15;
-                calculatedAmountAlt2 = calculatedAmount / 15;
+                calculatedScrolls = calculatedAmount / 15;
+                calculatedGems = calculatedAmount / 15;
 
                 calculatedAmount += GameManager.Instance.cardBossGold1 * 4;
                 calculatedAmount += GameManager.Instance.cardBossGold2 * 8;
@@ -327,17 +327,17 @@ public class GoldDrop : MonoBehaviour
                 calculatedAmount += GameManager.Instance.cardBossGold4 * 16;
                 calculatedAmount += GameManager.Instance.cardBossGold5 * 20;
 
-                calculatedAmountAlt += GameManager.Instance.cardBossScrolls1;
-                calculatedAmountAlt += GameManager.Instance.cardBossScrolls2 * 2;
-                calculatedAmountAlt += GameManager.Instance.cardBossScrolls3 * 3;
-                calculatedAmountAlt += GameManager.Instance.cardBossScrolls4 * 4;
-                calculatedAmountAlt += GameManager.Instance.cardBossScrolls5 * 5;
+                calculatedScrolls += GameManager.Instance.cardBossScrolls1;
+                calculatedScrolls += GameManager.Instance.cardBossScrolls2 * 2;
+                calculatedScrolls += GameManager.Instance.cardBossScrolls3 * 3;
+                calculatedScrolls += GameManager.Instance.cardBossScrolls4 * 4;
+                calculatedScrolls += GameManager.Instance.cardBossScrolls5 * 5;
 
-                calculatedAmountAlt2 += GameManager.Instance.cardBossGems1;
-                calculatedAmountAlt2 += GameManager.Instance.cardBossGems2 * 2;
-                calculatedAmountAlt2 += GameManager.Instance.cardBossGems3 * 3;
-                calculatedAmountAlt2 += GameManager.Instance.cardBossGems4 * 4;
-                calculatedAmountAlt2 += GameManager.Instance.cardBossGems5 * 5;
+                calculatedGems += GameManager.Instance.cardBossGems1;
+                calculatedGems += GameManager.Instance.cardBossGems2 * 2;
+                calculatedGems += GameManager.Instance.cardBossGems3 * 3;
+                calculatedGems += GameManager.Instance.cardBossGems4 * 4;
+                calculatedGems += GameManager.Instance.cardBossGems5 * 5;
             }
 
             // Applied after all base bonuses so it scales everything above; 1 unless the enemy was
@@ -383,11 +383,11 @@ public class GoldDrop : MonoBehaviour
             // type.
             if (TowerManager.Instance.exoticRange.onPlaceNum > 0)
             {
-                int exoticChestChance = Random.Range(0, 100);
-                if (exoticChestChance < GameManager.Instance.exotic2Tree4)
+                int exoticChestRoll = Random.Range(0, 100);
+                if (exoticChestRoll < GameManager.Instance.exotic2Tree4)
                 {
-                    calculatedAmountAlt++;
-                    calculatedAmountAlt2++;
+                    calculatedScrolls++;
+                    calculatedGems++;
                 }
             }
 
@@ -411,9 +411,9 @@ public class GoldDrop : MonoBehaviour
             {
                 // Each skill level adds 20% gold, truncated. Example: 100 gold at level 2 gives
                 // 140.
-                float skill7AdditionalDamageFloat = 1 + GameManager.Instance.resLvlSkill7 * 0.20f;
-                float skill7AdditionalDamage = calculatedAmount * skill7AdditionalDamageFloat;
-                calculatedAmount = (int)skill7AdditionalDamage;
+                float skill7GoldMultiplier = 1 + GameManager.Instance.resLvlSkill7 * 0.20f;
+                float skill7Gold = calculatedAmount * skill7GoldMultiplier;
+                calculatedAmount = (int)skill7Gold;
             }
 
             // Int addition can wrap negative; both an overshoot and a wrap clamp the total to
@@ -425,13 +425,13 @@ public class GoldDrop : MonoBehaviour
             }
             GameManager.Instance.resGold = tempGold;
 
-            GameManager.Instance.resBps += calculatedAmountAlt;
-            GameManager.Instance.resGems += calculatedAmountAlt2;
+            GameManager.Instance.resBps += calculatedScrolls;
+            GameManager.Instance.resGems += calculatedGems;
 
             // The earned-gold stat is not clamped and keeps the full amount.
             GameManager.Instance.statGoldEarned += calculatedAmount;
-            GameManager.Instance.statBpsEarned += calculatedAmountAlt;
-            GameManager.Instance.statGemsEarned += calculatedAmountAlt2;
+            GameManager.Instance.statBpsEarned += calculatedScrolls;
+            GameManager.Instance.statGemsEarned += calculatedGems;
 
             UIManager.Instance.updateResourcePanel();
 

@@ -50,13 +50,13 @@ public class Projectile : MonoBehaviour {
 
 			// The hit radius grows with game speed because each frame moves farther, e.g. 0.30
 			// becomes 0.80 at 2x speed with speedy waves.
-			float distToTarget = 0.30f;
-			if (GameManager.Instance.settings2xSpeed == 2f) { distToTarget += 0.25f; }
-			if (GameManager.Instance.settingsSpeedyWaves) { distToTarget += 0.25f; }
+			float hitRadius = 0.30f;
+			if (GameManager.Instance.settings2xSpeed == 2f) { hitRadius += 0.25f; }
+			if (GameManager.Instance.settingsSpeedyWaves) { hitRadius += 0.25f; }
 
 			// The one-second spawnTimer cap forces a hit on a target the projectile cannot reach,
 			// so it never chases forever.
-			if (Vector3.Distance (transform.position, targetPos) > distToTarget && this.spawnTimer <= 1f) {		//if far away and not stale, move toward target
+			if (Vector3.Distance (transform.position, targetPos) > hitRadius && this.spawnTimer <= 1f) {		//if far away and not stale, move toward target
 				transform.LookAt (targetPos);
 
 				transform.position = Vector3.MoveTowards (transform.position, targetPos, moveAmt);

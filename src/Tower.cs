@@ -39,8 +39,7 @@ public class Tower : MonoBehaviour
     //SAVING & LOADING -------------------
     public string saveData()
     {
-        string saveData = JsonUtility.ToJson(this);
-        return saveData;
+        return JsonUtility.ToJson(this);
     }
 
     public void loadData(string _loadData)
@@ -153,16 +152,16 @@ public class Tower : MonoBehaviour
         float currAnimLength = animator.GetCurrentAnimatorStateInfo(0).length;
         // This is the attack interval in real seconds; for example, a 1s interval at 2x game speed
         // gives 0.5s.
-        float currAnimSpeed = getAttSpeed(false) / GameManager.Instance.settings2xSpeed;
+        float attInterval = getAttSpeed(false) / GameManager.Instance.settings2xSpeed;
         // The clip speeds up only when it is longer than the interval; shorter clips play at normal
         // speed.
-        if (currAnimLength > currAnimSpeed)
+        if (currAnimLength > attInterval)
         {
             // For example, a 1.2s clip with a 0.6s interval plays at 2x, and currAnimLength
             // becomes 0.6s.
-            float speedMultiplier = currAnimLength / currAnimSpeed;
+            float speedMultiplier = currAnimLength / attInterval;
             animator.SetFloat("AnimSpeed", speedMultiplier);
-            currAnimLength *= currAnimSpeed / currAnimLength;
+            currAnimLength *= attInterval / currAnimLength;
         }
         else
         {
@@ -326,32 +325,32 @@ public class Tower : MonoBehaviour
             dmgToUse += 8;
         }
         dmgToUse *= subClass.handicap;
-        float normalDps = 0;
-        float currDps = 0;
+        float baseAttSpeed = 0;
+        float currAttSpeed = 0;
         if (subClass.enumSpeed == TowerSubClass.EnumSpeed.VerySlow)
         {
-            normalDps = 2f;
+            baseAttSpeed = 2f;
         }
         else if (subClass.enumSpeed == TowerSubClass.EnumSpeed.Slow)
         {
-            normalDps = 1.5f;
+            baseAttSpeed = 1.5f;
         }
         else if (subClass.enumSpeed == TowerSubClass.EnumSpeed.Average)
         {
-            normalDps = 1f;
+            baseAttSpeed = 1f;
         }
         else if (subClass.enumSpeed == TowerSubClass.EnumSpeed.Fast)
         {
-            normalDps = 0.75f;
+            baseAttSpeed = 0.75f;
         }
         else if (subClass.enumSpeed == TowerSubClass.EnumSpeed.VeryFast)
         {
-            normalDps = 0.5f;
+            baseAttSpeed = 0.5f;
         }
-        currDps = getAttSpeed(bypassSkills);
+        currAttSpeed = getAttSpeed(bypassSkills);
         // Faster attack speed raises DPS in proportion, e.g. Average (1s) cut to 0.8s gives 1/0.8
         // = 1.25x.
-        dmgToUse *= normalDps / currDps;  //multiplier for attSpeed upgrade/perks/etc
+        dmgToUse *= baseAttSpeed / currAttSpeed;  //multiplier for attSpeed upgrade/perks/etc
         // milestonesBonus multiplies directly, so a value of 0 makes the whole DPS 0.
         dmgToUse *= milestonesBonus;
         if (nextMilestone)
@@ -502,8 +501,7 @@ public class Tower : MonoBehaviour
         double dpsToUse = getDps(bypassSkills, false, false);
         // Damage per hit equals DPS times the interval, so a faster attack speed raises DPS
         // without raising hit damage.
-        double calcDmg = (dpsToUse * getAttSpeed(bypassSkills));
-        return calcDmg;
+        return dpsToUse * getAttSpeed(bypassSkills);
     }
 
     public double getCritDmg(bool bypassSkills)
@@ -523,8 +521,7 @@ public class Tower : MonoBehaviour
         dmgToUse *= cardMult;
 
         if (TowerManager.Instance.exoticMelee.onPlaceNum > 0) {
-            float multi = 1 + (GameManager.Instance.exotic1Tree4 * 0.05f); //exotic1 melee perks
-            dmgToUse *= multi;
+            dmgToUse *= 1 + (GameManager.Instance.exotic1Tree4 * 0.05f); //exotic1 melee perks
         }
         dmgToUse *= 1 + GameManager.Instance.generalTree3 * 0.10f;
         //round it
