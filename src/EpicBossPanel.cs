@@ -66,8 +66,8 @@ public class EpicBossPanel: MonoBehaviour {
                     summonButtonText.color = UIManager.colorGreyDark;
                     // Only hours and minutes are shown, so a wait over a day drops the whole days,
                     // and a wait under a minute shows 0h 0m.
-                    var t = TimeSpan.FromSeconds(totalSecs);
-                    summonButtonText.text = "Wait... " + string.Format("{0:D1}h {1:D1}m", t.Hours, t.Minutes);
+                    var timeLeft = TimeSpan.FromSeconds(totalSecs);
+                    summonButtonText.text = "Wait... " + string.Format("{0:D1}h {1:D1}m", timeLeft.Hours, timeLeft.Minutes);
                 }
             }
             else {

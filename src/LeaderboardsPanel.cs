@@ -91,10 +91,10 @@ public class LeaderboardsPanel : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// _num must be 0 to 5. Other values leave every label white and selectedBg where it was.
+	/// _tab must be 0 to 5. Other values leave every label white and selectedBg where it was.
 	/// </summary>
-	public void clickedButton(int _num) {
-		onLeaderboard = _num;
+	public void clickedButton(int _tab) {
+		onLeaderboard = _tab;
 		if(onLeaderboard == 0) {
 			// selectedBg sits 2 units above the chosen button's local position.
 			selectedBg.transform.localPosition = new Vector2(buttonHighestWave.transform.localPosition.x, buttonHighestWave.transform.localPosition.y + 2f);

@@ -218,26 +218,26 @@ public class NewTowersPanel : MonoBehaviour
     if (_buttonNum == 1)
     {
       //Count the unlocked common, uncommon, and rare heroes
-      int stillLocked = 0;
+      int numUnlocked = 0;
       for (int i = 0; i < TowerManager.Instance.commonTowers.Count; i++)
       {
         if (TowerManager.Instance.commonTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
       for (int i = 0; i < TowerManager.Instance.uncommonTowers.Count; i++)
       {
         if (TowerManager.Instance.uncommonTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
       for (int i = 0; i < TowerManager.Instance.rareTowers.Count; i++)
       {
         if (TowerManager.Instance.rareTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
 
@@ -294,7 +294,7 @@ public class NewTowersPanel : MonoBehaviour
         useTower = listTowers[randNum];
 
 
-        if (stillLocked >= 4)
+        if (numUnlocked >= 4)
         { //Enough unlocked already, any hero will do
           goodToGo = true;
         }
@@ -330,26 +330,26 @@ public class NewTowersPanel : MonoBehaviour
     if (_buttonNum == 2)
     {
       //Count the unlocked uncommon, rare, and ultra-rare heroes
-      int stillLocked = 0;
+      int numUnlocked = 0;
       for (int i = 0; i < TowerManager.Instance.uncommonTowers.Count; i++)
       {
         if (TowerManager.Instance.uncommonTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
       for (int i = 0; i < TowerManager.Instance.rareTowers.Count; i++)
       {
         if (TowerManager.Instance.rareTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
       for (int i = 0; i < TowerManager.Instance.ultrarareTowers.Count; i++)
       {
         if (TowerManager.Instance.ultrarareTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
 
@@ -398,7 +398,7 @@ public class NewTowersPanel : MonoBehaviour
 
 
         // At 3 or more unlocked heroes across these lists, duplicates are accepted.
-        if (stillLocked >= 3)
+        if (numUnlocked >= 3)
         { //Enough unlocked already, any hero will do
           goodToGo = true;
         }
@@ -425,26 +425,26 @@ public class NewTowersPanel : MonoBehaviour
     if (_buttonNum == 3)
     {
       //Count the unlocked rare, ultra-rare, and legendary heroes
-      int stillLocked = 0;
+      int numUnlocked = 0;
       for (int i = 0; i < TowerManager.Instance.rareTowers.Count; i++)
       {
         if (TowerManager.Instance.rareTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
       for (int i = 0; i < TowerManager.Instance.ultrarareTowers.Count; i++)
       {
         if (TowerManager.Instance.ultrarareTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
       for (int i = 0; i < TowerManager.Instance.legendaryTowers.Count; i++)
       {
         if (TowerManager.Instance.legendaryTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
 
@@ -491,7 +491,7 @@ public class NewTowersPanel : MonoBehaviour
         useTower = listTowers[randNum];
 
 
-        if (stillLocked >= 3)
+        if (numUnlocked >= 3)
         { //Enough unlocked already, any hero will do
           goodToGo = true;
         }
@@ -517,26 +517,26 @@ public class NewTowersPanel : MonoBehaviour
     if (_buttonNum == 4)
     {
       //Count the unlocked ultra-rare, lengendary, and mythic heroes
-      int stillLocked = 0;
+      int numUnlocked = 0;
       for (int i = 0; i < TowerManager.Instance.ultrarareTowers.Count; i++)
       {
         if (TowerManager.Instance.ultrarareTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
       for (int i = 0; i < TowerManager.Instance.legendaryTowers.Count; i++)
       {
         if (TowerManager.Instance.legendaryTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
       for (int i = 0; i < TowerManager.Instance.mythicTowers.Count; i++)
       {
         if (TowerManager.Instance.mythicTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
 
@@ -583,7 +583,7 @@ public class NewTowersPanel : MonoBehaviour
         useTower = listTowers[randNum];
 
 
-        if (stillLocked >= 2)
+        if (numUnlocked >= 2)
         { //Enough unlocked already, any hero will do
           goodToGo = true;
         }
@@ -609,26 +609,26 @@ public class NewTowersPanel : MonoBehaviour
     if (_buttonNum == 5)
     {
       //Count the unlocked lengendary, mythic, and celestial heroes
-      int stillLocked = 0;
+      int numUnlocked = 0;
       for (int i = 0; i < TowerManager.Instance.legendaryTowers.Count; i++)
       {
         if (TowerManager.Instance.legendaryTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
       for (int i = 0; i < TowerManager.Instance.mythicTowers.Count; i++)
       {
         if (TowerManager.Instance.mythicTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
       for (int i = 0; i < TowerManager.Instance.celestialTowers.Count; i++)
       {
         if (TowerManager.Instance.celestialTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
 
@@ -675,7 +675,7 @@ public class NewTowersPanel : MonoBehaviour
         useTower = listTowers[randNum];
 
 
-        if (stillLocked >= 2)
+        if (numUnlocked >= 2)
         { //Enough unlocked already, any hero will do
           goodToGo = true;
         }
@@ -701,26 +701,26 @@ public class NewTowersPanel : MonoBehaviour
     if (_buttonNum == 6)
     {
       //Count the unlocked mythic, celestial, and god heroes
-      int stillLocked = 0;
+      int numUnlocked = 0;
       for (int i = 0; i < TowerManager.Instance.mythicTowers.Count; i++)
       {
         if (TowerManager.Instance.mythicTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
       for (int i = 0; i < TowerManager.Instance.celestialTowers.Count; i++)
       {
         if (TowerManager.Instance.celestialTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
       for (int i = 0; i < TowerManager.Instance.godTowers.Count; i++)
       {
         if (TowerManager.Instance.godTowers[i].isUnlocked == true)
         {
-          stillLocked += 1;
+          numUnlocked += 1;
         }
       }
 
@@ -767,7 +767,7 @@ public class NewTowersPanel : MonoBehaviour
         useTower = listTowers[randNum];
 
 
-        if (stillLocked >= 1)
+        if (numUnlocked >= 1)
         { //Enough unlocked already, any hero will do
           goodToGo = true;
         }

@@ -26,28 +26,28 @@ public class TowerBuildCell : MonoBehaviour
 
         if (!thisTower.subClass.isExoticTower)
         {
-            string upgradeTempString = "";
+            string speedString = "";
             if (thisTower.subClass.enumSpeed == TowerSubClass.EnumSpeed.VeryFast)
             {
-                upgradeTempString = "Very Fast";
+                speedString = "Very Fast";
             }
             else if (thisTower.subClass.enumSpeed == TowerSubClass.EnumSpeed.Fast)
             {
-                upgradeTempString = "Fast";
+                speedString = "Fast";
             }
             else if (thisTower.subClass.enumSpeed == TowerSubClass.EnumSpeed.Average)
             {
-                upgradeTempString = "Average";
+                speedString = "Average";
             }
             else if (thisTower.subClass.enumSpeed == TowerSubClass.EnumSpeed.Slow)
             {
-                upgradeTempString = "Slow";
+                speedString = "Slow";
             }
             else if (thisTower.subClass.enumSpeed == TowerSubClass.EnumSpeed.VerySlow)
             {
-                upgradeTempString = "Very Slow";
+                speedString = "Very Slow";
             }
-            speedText.text = "Speed: <color=blue>" + upgradeTempString + "</color>";
+            speedText.text = "Speed: <color=blue>" + speedString + "</color>";
         }
         spellIcon.sprite = thisTower.subClass.activeSprite;
         spellText.text = thisTower.subClass.activeTitle;

@@ -242,12 +242,12 @@ public class TowerInfoMenu : MonoBehaviour
 
                 // At level 0 the description shows the level-1 value (10%) as a preview, while the
                 // row stays faded. Level 3 shows 30%.
-                int num = GameManager.Instance.exotic1Tree2 * 10;
-                if (num == 0)
+                int bonusAmt = GameManager.Instance.exotic1Tree2 * 10;
+                if (bonusAmt == 0)
                 {
-                    num = 10;
+                    bonusAmt = 10;
                 }
-                passiveDesc1.text = "Increase all melee heroes' DPS by " + num + "%.";
+                passiveDesc1.text = "Increase all melee heroes' DPS by " + bonusAmt + "%.";
 
                 if (GameManager.Instance.exotic1Tree2 > 0)
                 {
@@ -262,12 +262,12 @@ public class TowerInfoMenu : MonoBehaviour
             {
                 passiveLevel1.text = "Level " + GameManager.Instance.exotic2Tree2;
 
-                int num = GameManager.Instance.exotic2Tree2 * 10;
-                if (num == 0)
+                int bonusAmt = GameManager.Instance.exotic2Tree2 * 10;
+                if (bonusAmt == 0)
                 {
-                    num = 10;
+                    bonusAmt = 10;
                 }
-                passiveDesc1.text = "Increase all range heroes' DPS by " + num + "%.";
+                passiveDesc1.text = "Increase all range heroes' DPS by " + bonusAmt + "%.";
 
                 if (GameManager.Instance.exotic2Tree2 > 0)
                 {
@@ -282,12 +282,12 @@ public class TowerInfoMenu : MonoBehaviour
             {
                 passiveLevel1.text = "Level " + GameManager.Instance.exotic3Tree2;
 
-                int num = GameManager.Instance.exotic3Tree2 * 10;
-                if (num == 0)
+                int bonusAmt = GameManager.Instance.exotic3Tree2 * 10;
+                if (bonusAmt == 0)
                 {
-                    num = 10;
+                    bonusAmt = 10;
                 }
-                passiveDesc1.text = "Increase all mage heroes' DPS by " + num + "%.";
+                passiveDesc1.text = "Increase all mage heroes' DPS by " + bonusAmt + "%.";
 
                 if (GameManager.Instance.exotic3Tree2 > 0)
                 {
@@ -326,12 +326,12 @@ public class TowerInfoMenu : MonoBehaviour
 
                 // This row grows by 5% per level for 191 and 291 and by 2% for 391. Each branch
                 // also shows its one-level value when the level is 0.
-                int num = GameManager.Instance.exotic1Tree3 * 5;
-                if (num == 0)
+                int bonusAmt = GameManager.Instance.exotic1Tree3 * 5;
+                if (bonusAmt == 0)
                 {
-                    num = 5;
+                    bonusAmt = 5;
                 }
-                passiveDesc2.text = "Increase all heroes' DPS by " + num + "%.";
+                passiveDesc2.text = "Increase all heroes' DPS by " + bonusAmt + "%.";
 
                 if (GameManager.Instance.exotic1Tree3 > 0)
                 {
@@ -346,12 +346,12 @@ public class TowerInfoMenu : MonoBehaviour
             {
                 passiveLevel2.text = "Level " + GameManager.Instance.exotic2Tree3;
 
-                int num = GameManager.Instance.exotic2Tree3 * 5;
-                if (num == 0)
+                int bonusAmt = GameManager.Instance.exotic2Tree3 * 5;
+                if (bonusAmt == 0)
                 {
-                    num = 5;
+                    bonusAmt = 5;
                 }
-                passiveDesc2.text = "Increase all heroes' range by " + num + "%.";
+                passiveDesc2.text = "Increase all heroes' range by " + bonusAmt + "%.";
 
                 if (GameManager.Instance.exotic2Tree3 > 0)
                 {
@@ -366,12 +366,12 @@ public class TowerInfoMenu : MonoBehaviour
             {
                 passiveLevel2.text = "Level " + GameManager.Instance.exotic3Tree3;
 
-                int num = GameManager.Instance.exotic3Tree3 * 2;
-                if (num == 0)
+                int bonusAmt = GameManager.Instance.exotic3Tree3 * 2;
+                if (bonusAmt == 0)
                 {
-                    num = 2;
+                    bonusAmt = 2;
                 }
-                passiveDesc2.text = "Reduce all heroes' skill cooldown by " + num + "%.";
+                passiveDesc2.text = "Reduce all heroes' skill cooldown by " + bonusAmt + "%.";
 
                 if (GameManager.Instance.exotic3Tree3 > 0)
                 {
@@ -407,12 +407,12 @@ public class TowerInfoMenu : MonoBehaviour
             {
                 passiveLevel3.text = "Level " + GameManager.Instance.exotic1Tree4;
 
-                int num = GameManager.Instance.exotic1Tree4 * 5;
-                if (num == 0)
+                int bonusAmt = GameManager.Instance.exotic1Tree4 * 5;
+                if (bonusAmt == 0)
                 {
-                    num = 5;
+                    bonusAmt = 5;
                 }
-                passiveDesc3.text = "Increase all heroes' critical hit damage by " + num + "%.";
+                passiveDesc3.text = "Increase all heroes' critical hit damage by " + bonusAmt + "%.";
 
                 if (GameManager.Instance.exotic1Tree4 > 0)
                 {
@@ -429,12 +429,12 @@ public class TowerInfoMenu : MonoBehaviour
 
                 // These two rows grow by 1% per level, so the value is the raw level, with 1 shown
                 // at level 0.
-                int num = GameManager.Instance.exotic2Tree4;
-                if (num == 0)
+                int bonusAmt = GameManager.Instance.exotic2Tree4;
+                if (bonusAmt == 0)
                 {
-                    num = 1;
+                    bonusAmt = 1;
                 }
-                passiveDesc3.text = "Increase chance that an enemy also drops 1 scroll and 1 gem by " + num + "%.";
+                passiveDesc3.text = "Increase chance that an enemy also drops 1 scroll and 1 gem by " + bonusAmt + "%.";
 
                 if (GameManager.Instance.exotic2Tree4 > 0)
                 {
@@ -449,12 +449,12 @@ public class TowerInfoMenu : MonoBehaviour
             {
                 passiveLevel3.text = "Level " + GameManager.Instance.exotic3Tree4;
 
-                int num = GameManager.Instance.exotic3Tree4;
-                if (num == 0)
+                int bonusAmt = GameManager.Instance.exotic3Tree4;
+                if (bonusAmt == 0)
                 {
-                    num = 1;
+                    bonusAmt = 1;
                 }
-                passiveDesc3.text = "Increase all heroes' critical hit chance by " + num + "%.";
+                passiveDesc3.text = "Increase all heroes' critical hit chance by " + bonusAmt + "%.";
 
                 if (GameManager.Instance.exotic3Tree4 > 0)
                 {
@@ -491,12 +491,12 @@ public class TowerInfoMenu : MonoBehaviour
                 passiveLevel4.text = "Level " + GameManager.Instance.exotic1Tree5;
 
                 // The number is in seconds, not percent: 10 seconds off the named skill per level.
-                int num = GameManager.Instance.exotic1Tree5 * 10;
-                if (num == 0)
+                int bonusAmt = GameManager.Instance.exotic1Tree5 * 10;
+                if (bonusAmt == 0)
                 {
-                    num = 10;
+                    bonusAmt = 10;
                 }
-                passiveDesc4.text = "Reduce 'Unleash the Beast' cooldown by " + num + " secs.";
+                passiveDesc4.text = "Reduce 'Unleash the Beast' cooldown by " + bonusAmt + " secs.";
 
                 if (GameManager.Instance.exotic1Tree5 > 0)
                 {
@@ -511,12 +511,12 @@ public class TowerInfoMenu : MonoBehaviour
             {
                 passiveLevel4.text = "Level " + GameManager.Instance.exotic2Tree5;
 
-                int num = GameManager.Instance.exotic2Tree5 * 10;
-                if (num == 0)
+                int bonusAmt = GameManager.Instance.exotic2Tree5 * 10;
+                if (bonusAmt == 0)
                 {
-                    num = 10;
+                    bonusAmt = 10;
                 }
-                passiveDesc4.text = "Reduce 'Alchemist' cooldown by " + num + " secs.";
+                passiveDesc4.text = "Reduce 'Alchemist' cooldown by " + bonusAmt + " secs.";
 
                 if (GameManager.Instance.exotic2Tree5 > 0)
                 {
@@ -531,12 +531,12 @@ public class TowerInfoMenu : MonoBehaviour
             {
                 passiveLevel4.text = "Level " + GameManager.Instance.exotic3Tree5;
 
-                int num = GameManager.Instance.exotic3Tree5 * 10;
-                if (num == 0)
+                int bonusAmt = GameManager.Instance.exotic3Tree5 * 10;
+                if (bonusAmt == 0)
                 {
-                    num = 10;
+                    bonusAmt = 10;
                 }
-                passiveDesc4.text = "Reduce 'Rejuvenate' cooldown by " + num + " secs.";
+                passiveDesc4.text = "Reduce 'Rejuvenate' cooldown by " + bonusAmt + " secs.";
 
                 if (GameManager.Instance.exotic3Tree5 > 0)
                 {
@@ -572,12 +572,12 @@ public class TowerInfoMenu : MonoBehaviour
             {
                 passiveLevel5.text = "Level " + GameManager.Instance.exotic1Tree6;
 
-                // num is computed here but the description below is fixed text that does not use
-                // it. The level only affects the label and the faded state.
-                int num = GameManager.Instance.exotic1Tree6 * 10;
-                if (num == 0)
+                // bonusAmt is computed here but the description below is fixed text that does not
+                // use it. The level only affects the label and the faded state.
+                int bonusAmt = GameManager.Instance.exotic1Tree6 * 10;
+                if (bonusAmt == 0)
                 {
-                    num = 10;
+                    bonusAmt = 10;
                 }
                 passiveDesc5.text = "All melee heroes gain +10% attack speed.";
 
@@ -594,10 +594,10 @@ public class TowerInfoMenu : MonoBehaviour
             {
                 passiveLevel5.text = "Level " + GameManager.Instance.exotic2Tree6;
 
-                int num = GameManager.Instance.exotic2Tree6 * 10;
-                if (num == 0)
+                int bonusAmt = GameManager.Instance.exotic2Tree6 * 10;
+                if (bonusAmt == 0)
                 {
-                    num = 10;
+                    bonusAmt = 10;
                 }
                 passiveDesc5.text = "All kills by range heroes drop +1 base gold.";
 

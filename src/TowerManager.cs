@@ -142,9 +142,9 @@ public class TowerManager : MonoBehaviour
         {
             // Range is a radius and the circle's scale is its diameter, so range 3 scales the
             // circle to 6. The small y offset lifts it above the ground.
-            float num = activeTower.getRange(false) * 2;
+            float diameter = activeTower.getRange(false) * 2;
             towerRangeCircle.transform.position = activeTower.transform.position + new Vector3(0f, 0.1f, 0f);
-            towerRangeCircle.transform.localScale = new Vector3(num, num, 1);
+            towerRangeCircle.transform.localScale = new Vector3(diameter, diameter, 1);
             towerRangeCircle.SetActive(true);
         }
         else
