@@ -157,7 +157,7 @@ public class ShopTests
         Assert.True(PageGot("kongregate.mtx.requestUserItemList"));
 
         // The grant is saved: it is there after a restart.
-        TestGame.Restart(Environment.GetEnvironmentVariable("GAME_SAVE_DIR"));
+        TestGame.Restart(Environment.GetEnvironmentVariable(PlayerPrefs.FolderVariable));
         Assert.True(GameManager.Instance.iapStarterPack);
         Assert.True(TowerManager.Instance.ranger.isUnlocked);
         Assert.Equal(gold + 5000, GameManager.Instance.resGold);

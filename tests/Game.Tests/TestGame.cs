@@ -36,7 +36,7 @@ public static class TestGame
     /// </summary>
     public static void StartIntro(string saveDir)
     {
-        Environment.SetEnvironmentVariable("GAME_SAVE_DIR", saveDir);
+        Environment.SetEnvironmentVariable(PlayerPrefs.FolderVariable, saveDir);
         Player.Reset();
         Scenes.Register();
         Player.Start("IntroScene");
